@@ -10,7 +10,7 @@
 using System;
 using System.ComponentModel;
 using System.Windows.Forms;
-using FLASHMANAGER;
+using COM.ALVEDEX.FLASHMANAGER;
 using System.IO;
 
 namespace AudioKonfigTool

@@ -6,7 +6,7 @@ using System.IO.Ports;
 using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
-using KonfigWerkzeug.GUI;
+
 using COM.ALVEDEX.FLASHMANAGER;
 
 namespace KonfigWerkzeug

@@ -1,0 +1,42 @@
+using System;
+using System.IO;
+using AudioKonfigTool;
+using KonfigWerkzeug;
+using Xunit;
+
+namespace AudioConfigTool.Tests
+{
+    [Collection("Program")]
+    public class ProgramTests
+    {
+        static int Run(out string output, params string[] args)
+        {
+            var writer = new StringWriter();
+            TextWriter old = Console.Out;
+            Console.SetOut(writer);
+            try
+            {
+                return Program.Main(args);
+            }
+            finally
+            {
+                Console.SetOut(old);
+                output = writer.ToString();
+            }
+        }
+
+        [Fact]
+        public void HelpSwitchPrintsUsageAndSucceeds()
+        {
+            Assert.Equal(0, Run(out string output, "-?"));
+            Assert.Equal(Messages.ConsoleInformation, output);
+        }
+
+        [Fact]
+        public void UnknownSwitchPrintsWrongArgumentsAndFails()
+        {
+            Assert.Equal(1, Run(out string output, "-bogus"));
+            Assert.Equal(Messages.ConsoleWrongCmdArgs, output);
+        }
+    }
+}
