@@ -1,0 +1,1 @@
+/* Stand-in for ExtLib\EP3.dll (placeholder until written). */

@@ -1,0 +1,1 @@
+/* Stand-in for ExtLib\ISD.dll (placeholder until written). */

@@ -1,0 +1,1 @@
+/* Stand-in for the USB serial driver (placeholder until written). */
