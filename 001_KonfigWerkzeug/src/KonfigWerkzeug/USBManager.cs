@@ -361,9 +361,9 @@ namespace KonfigWerkzeug
                         else if (Token == conn_token.connect)
                         {
                             SetConnStatus("connect ...");
-                            // Only a port id beginning with "COM" is probed. An empty id stays in
-                            // the connect state until the port check after this block moves it on.
-                            if(ComPort_Id.StartsWith("COM"))
+                            // Any port id the scan found is probed. An empty id stays in the
+                            // connect state until the port check after this block moves it on.
+                            if(ComPort_Id != "")
                             {
                                 scanResult = findDevicePort(ComPort_Id);
                                 if (stringComparer.Equals(ComPort_Id, scanResult))
@@ -395,7 +395,7 @@ namespace KonfigWerkzeug
                             SetConnStatus("connected");
 
                             //check if port is still aviable and accessible
-                            if(ComPort_Id.StartsWith("COM"))
+                            if(ComPort_Id != "")
                             {
                                 scanResult = findDevicePort(ComPort_Id);
                                 if (stringComparer.Equals(ComPort_Id, scanResult))
@@ -428,7 +428,7 @@ namespace KonfigWerkzeug
                             flag_prog = false;
 
                             Thread.Sleep(100);
-                            if(ComPort_Id.StartsWith("COM"))
+                            if(ComPort_Id != "")
                             {
                                     //test if port still exist
                                     if (getPort(ComPort_Id))
@@ -460,7 +460,7 @@ namespace KonfigWerkzeug
                             }
                         }
                         //if selected port is active an accessible
-                        if (ComPort_Id.StartsWith("COM"))
+                        if (ComPort_Id != "")
                         {
                             //test if port still exist
                             if (!getPort(ComPort_Id))
