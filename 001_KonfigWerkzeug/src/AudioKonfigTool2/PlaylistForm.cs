@@ -639,9 +639,9 @@ namespace AudioKonfigTool2
                     dataGridView1.Rows[rowNum].Cells[Loop.Index].ReadOnly = false;
                     dataGridView1.Rows[rowNum].Cells[PlayOnce.Index].ReadOnly = false;
                     dataGridView1.Rows[rowNum].Cells[Volume.Index].ReadOnly = false;
-                    dataGridView1.Rows[rowNum].Cells[Ack.Index].Value = _AudFiles[i].Cfg.Acknowledge;
-                    dataGridView1.Rows[rowNum].Cells[Loop.Index].Value = _AudFiles[i].Cfg.Loop;
-                    dataGridView1.Rows[rowNum].Cells[PlayOnce.Index].Value = _AudFiles[i].Cfg.PlayOnce;
+                    dataGridView1.Rows[rowNum].Cells[Ack.Index].Value = (_AudFiles[i].Cfg.Acknowledge != 0);
+                    dataGridView1.Rows[rowNum].Cells[Loop.Index].Value = (_AudFiles[i].Cfg.Loop != 0);
+                    dataGridView1.Rows[rowNum].Cells[PlayOnce.Index].Value = (_AudFiles[i].Cfg.PlayOnce != 0);
                     // A stored 100 shows as 20 dB.
                     dataGridView1.Rows[rowNum].Cells[Volume.Index].Value = (byte)(_AudFiles[i].Cfg.Volume / 5);
 
