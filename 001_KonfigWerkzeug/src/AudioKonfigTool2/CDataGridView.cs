@@ -7,5 +7,15 @@ namespace AudioKonfigTool2
     /// </summary>
     public class CDataGridView : DataGridView
     {
+        /// <summary>
+        /// Mono raises no RowHeaderMouseClick; a click on a row header raises it here.
+        /// </summary>
+        protected override void OnMouseClick(MouseEventArgs e)
+        {
+            base.OnMouseClick(e);
+            HitTestInfo hit = HitTest(e.X, e.Y);
+            if ((hit.Type == DataGridViewHitTestType.RowHeader) && (System.Type.GetType("Mono.Runtime") != null))
+                OnRowHeaderMouseClick(new DataGridViewCellMouseEventArgs(-1, hit.RowIndex, e.X, e.Y, e));
+        }
     }
 }
