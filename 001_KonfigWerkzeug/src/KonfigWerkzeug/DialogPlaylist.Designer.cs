@@ -61,6 +61,7 @@ internal partial class DialogPlaylist : Form {
             this.BTN_Save.TabIndex = 5;
             this.BTN_Save.Text = "Save";
             this.BTN_Save.UseVisualStyleBackColor = true;
+            this.BTN_Save.Click += new System.EventHandler(this.BTN_Save_Click);
             //
             //BTN_Cancel
             //

@@ -164,6 +164,22 @@ internal partial class DialogPlaylist : Form {
         Hide();
     }
 
+    /// <summary>
+    /// Keep the rows in WavFileList, then hide so the dialog can be reopened.
+    /// </summary>
+    private void BTN_Save_Click(object sender, EventArgs e) {
+
+        WavFileList = new string[LIV_Playlist.Items.Count, 2];
+
+        for(int i = 0; i < LIV_Playlist.Items.Count; i++) {
+
+            WavFileList[i, 0] = LIV_Playlist.Items[i].Text;
+            WavFileList[i, 1] = LIV_Playlist.Items[i].SubItems[1].Text;
+        }
+
+        Hide();
+    }
+
     private void DialogPlaylist_FormClosing(object sender, FormClosingEventArgs e) {
 
         LIV_Playlist.Items.Clear();

@@ -72,10 +72,9 @@ namespace KonfigWerkzeug
             {
                 menuMessages[i].Num = i;
                 menuMessages[i].WavFile = WavList[i, 0] + WavList[i, 1];
-                // Output name is built from file name, sample rate and coding name, e.g.
-                // "bell.wav" at 8000 with coding "X" becomes "bell_8000_X.bin" in the bin temp
-                // folder.
-                menuMessages[i].WavOut = TempPath + TempBinDir + "\\" + WavList[i, 1].Replace(".wav", "") + "_" + SampleRate + "_" + CompName + ".bin";
+                // Output name is the ".bin" file CompressVoice writes, e.g. "bell.wav" becomes
+                // "bell.bin" in the bin temp folder.
+                menuMessages[i].WavOut = TempPath + TempBinDir + "\\" + WavList[i, 1].Replace(".wav", ".bin");
                 menuMessages[i].CompName = CompName;
                 // A failed compression shows a dialog inside CompressVoice and returns 0, so the
                 // entry is still added with size 0 and the loop carries on.
@@ -112,9 +111,8 @@ namespace KonfigWerkzeug
                     // 12288.
                     ReservedMessages[i].VPBeginAddress = ((uint)4096 * GetDec(line, (Math.Abs(subString.Length - line.Length))));
                     line = subString;
-                    // The substring still starts with the comma and the computed length is 0 here,
-                    // so GetDec reads no characters and size comes out as 0.
-                    ReservedMessages[i].Size = ((uint)4096 * GetDec(line, (Math.Abs(subString.Length - line.Length))));
+                    // The size digits sit between the comma and ".nul", e.g. ",2.nul" gives 2 * 4096.
+                    ReservedMessages[i].Size = ((uint)4096 * GetDec(line.Substring(1), line.Length - 5));
                     ReservedMessages[i].WavFile = "0" + ReservedMessages[i].WavFile.Substring(1);
                     // The file name is cleared so no data is read for a reserved range; only begin
                     // and size are passed on.
@@ -128,7 +126,7 @@ namespace KonfigWerkzeug
                         ReservedMessages[i].MessageType = 32;
                         ReservedMessages[i].CompName = CompName;
                         ReservedMessages[i].Size = CompressVoice(ReservedMessages[i].WavFile, CompName, CompType);
-                        ReservedMessages[i].WavOut = TempPath + TempBinDir + "\\" + Path.GetFileName(ReservedMessages[i].WavFile).Replace(".wav", "") + "_" + SampleRate + "_" + CompName + ".bin";
+                        ReservedMessages[i].WavOut = TempPath + TempBinDir + "\\" + Path.GetFileName(ReservedMessages[i].WavFile).Replace(".wav", ".bin");
 
                     }
                     catch
@@ -201,14 +199,13 @@ namespace KonfigWerkzeug
                     KeyMacros[i].Cmd = Convert.ToByte(GetHex(subString.Substring(2), 2));
                     OneLine = subString.Substring(4);
 
-                    // When no second "0x" follows, subString still holds the command token, so
-                    // Data is read from the command digits again.
+                    // The second "0x" token is the data byte; a line without one gets data 0.
                     if (OneLine.Contains("0x"))
                     {
                         subString = OneLine.Substring(OneLine.IndexOf("0x"));
                     }
 
-                    if (subString != null)
+                    if (OneLine.Contains("0x"))
                     {
                         KeyMacros[i].Data = Convert.ToInt32(GetHex(subString.Substring(2), 2));
                     }
@@ -309,8 +306,8 @@ namespace KonfigWerkzeug
             uint voiceMessageLength = 0;
             try
             {
-                // The compressed file is written as "<name>.bin", which differs from the WavOut
-                // name built by the caller.
+                // The compressed file is written as "<name>.bin", the WavOut name built by the
+                // caller.
                 EP3Import.EP3CompressVoice(WavFilePath, TempPath + TempBinDir + "\\" + Path.GetFileName(WavFilePath).Replace(".wav", ".bin"), CompName, out voiceMessageLength, 3, CompType);
             }
             catch(Exception ex) 
