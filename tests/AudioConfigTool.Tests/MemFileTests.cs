@@ -14,6 +14,8 @@ namespace AudioConfigTool.Tests
         readonly string dir = Path.Combine(Path.GetTempPath(), "MemFileTests" + Guid.NewGuid().ToString("N"));
         readonly EventInfo accessForm = typeof(MEMFile).GetEvent("AccessForm", BindingFlags.NonPublic | BindingFlags.Static);
         readonly Delegate handler;
+        readonly FieldInfo mainForm = typeof(MEMFile).Assembly.GetType("KonfigWerkzeug.GUI").GetField("F_GUI");
+        readonly object oldMainForm;
         readonly Form gui;
         string status = "";
 
@@ -22,13 +24,15 @@ namespace AudioConfigTool.Tests
             Directory.CreateDirectory(dir);
             handler = Delegate.CreateDelegate(accessForm.EventHandlerType, this, nameof(OnAccessForm));
             accessForm.GetAddMethod(true).Invoke(null, new object[] { handler });
-            gui = (Form)Activator.CreateInstance(typeof(MEMFile).Assembly.GetType("KonfigWerkzeug.GUI"), true);
+            oldMainForm = mainForm.GetValue(null);
+            gui = (Form)Activator.CreateInstance(mainForm.DeclaringType, true);
         }
 
         public void Dispose()
         {
             accessForm.GetRemoveMethod(true).Invoke(null, new object[] { handler });
             gui.Dispose();
+            mainForm.SetValue(null, oldMainForm);
             Directory.Delete(dir, true);
         }
 
