@@ -8,8 +8,7 @@ namespace AudioKonfigTool
     /// CellValueChanged of an edited new row once the row is added (Mono raises the latter before,
     /// while the cell still reads empty, then adds the row and moves on, with what was set on the
     /// new row before lost), and RowValidating/RowValidated when
-    /// the current row is to change; a cancelled RowValidating keeps the current row; and
-    /// RowHeaderMouseClick.
+    /// the current row is to change; a cancelled RowValidating keeps the current row.
     /// </summary>
     public class CDataGridView : AudioKonfigTool2.CDataGridView
     {
@@ -17,28 +16,16 @@ namespace AudioKonfigTool
 
         protected override void OnCellValueChanged(DataGridViewCellEventArgs e)
         {
-            if (e.RowIndex >= 0 && e.RowIndex == NewRowIndex && IsCurrentCellInEditMode)
+            if (IsMono && e.RowIndex >= 0 && e.RowIndex == NewRowIndex && IsCurrentCellInEditMode)
                 _NewRowValueChanged = e;
             else
                 base.OnCellValueChanged(e);
         }
 
-        protected override void OnMouseClick(MouseEventArgs e)
-        {
-            base.OnMouseClick(e);
-            HitTestInfo Hit = HitTest(e.X, e.Y);
-            if (Hit.Type == DataGridViewHitTestType.RowHeader)
-            {
-                // The current cell is left first: Mono keeps a removed row's cell as current.
-                CurrentCell = null;
-                OnRowHeaderMouseClick(new DataGridViewCellMouseEventArgs(-1, Hit.RowIndex, e.X, e.Y, e));
-            }
-        }
-
         protected override bool SetCurrentCellAddressCore(int columnIndex, int rowIndex, bool setAnchorCellAddress, bool validateCurrentCell, bool throughMouseClick)
         {
             int Row = CurrentCellAddress.Y;
-            if (Row >= 0 && rowIndex >= 0 && rowIndex != Row)
+            if (IsMono && Row >= 0 && rowIndex >= 0 && rowIndex != Row)
             {
                 EndEdit();
                 if (_NewRowValueChanged != null && _NewRowValueChanged.RowIndex != NewRowIndex)
