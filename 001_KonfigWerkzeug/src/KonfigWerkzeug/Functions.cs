@@ -335,7 +335,7 @@ namespace KonfigWerkzeug
              */
             Inspect.SetArguments("-debug5 -control " + '"' + FlashFile + '"' + " " + DeviceComPort + " 38400 10000");
 
-            Application.DoEvents();
+            if (!IsConsole) Application.DoEvents();
             AccessForm_EnableProgBar(true);
             int isp = 0;
             // One retry is made only when lpcprog reports 2 (start failure). Any other result ends

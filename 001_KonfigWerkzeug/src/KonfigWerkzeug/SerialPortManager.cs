@@ -23,6 +23,8 @@ namespace KonfigWerkzeug
         SerialPort m_selectedPort = new SerialPort();
         static int dataread = 0;
         internal byte testVar;
+        // Mono never raises DataReceived, so there the waits below poll it.
+        static readonly bool pollDataReceived = Type.GetType("Mono.Runtime") != null;
 
         internal bool PortChanged
         {
@@ -262,6 +264,7 @@ namespace KonfigWerkzeug
             {
                 do
                 {
+                    if (pollDataReceived) DataReceived(SelectedPort, null);
                     // Only the first byte of the buffer is checked. With clear_flag set, the
                     // buffer is wiped on every poll, so the ack has to arrive between two checks.
                     bool res = (usbReadArray[0] == ack);
@@ -300,6 +303,7 @@ namespace KonfigWerkzeug
             {
                 do
                 {
+                    if (pollDataReceived) DataReceived(SelectedPort, null);
                     // Waits until at least RcvBytesNumb unread bytes are present, then consumes
                     // them in order. BytesToRead must hold at least RcvBytesNumb bytes.
                     bool res = ((datareceived - dataread) >= RcvBytesNumb);

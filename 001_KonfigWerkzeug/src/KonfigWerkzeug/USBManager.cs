@@ -30,8 +30,9 @@ namespace KonfigWerkzeug
 
         /// <summary>
         /// Args[0] names the action to the form and the other elements are its values, for example
-        /// { "DisableGUI", true }. The event is raised without a null check, so a handler must be
-        /// attached before monitoring or uploads start.
+        /// { "DisableGUI", true }. The event is raised without a null check (except in the scan,
+        /// which console runs use too), so a handler must be attached before monitoring or uploads
+        /// start.
         /// </summary>
         internal delegate void AccessFormDelegate(object[] Args);
         // define a threadsafe user interface data event
@@ -526,7 +527,7 @@ namespace KonfigWerkzeug
                                     flag_prog_status = true;
                                     disp.display_status(Messages.ProgrammingStandalone);
                                     //disable the gui
-                                    AccessForm(new object[] { "DisableGUI", true });
+                                    if (AccessForm != null) AccessForm(new object[] { "DisableGUI", true });
                                     UserPort.receiveSyncSeq((byte)DFU_ReplyCodes.Ack, timeout, true);
                                     microPortType = port;
                                     return (microPortType);
@@ -541,7 +542,7 @@ namespace KonfigWerkzeug
                                         flag_prog_status = false;
                                         disp.display_status(Messages.ProgrammingStandaloneEnd);
                                         //enable the gui
-                                        AccessForm(new object[] { "DisableGUI", false });
+                                        if (AccessForm != null) AccessForm(new object[] { "DisableGUI", false });
                                     }
                                     microPortType = port;
                                     return (microPortType);
@@ -604,7 +605,7 @@ namespace KonfigWerkzeug
             {
                 // Any failure while probing enables the GUI again, so the form does not stay
                 // locked after a standalone-programming notice.
-                AccessForm(new object[] { "DisableGUI", false });
+                if (AccessForm != null) AccessForm(new object[] { "DisableGUI", false });
                 microPortType = Messages.MSG_Not_Conn;
             }
             return (microPortType);
