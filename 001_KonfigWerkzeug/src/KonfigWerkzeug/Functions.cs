@@ -675,7 +675,8 @@ namespace KonfigWerkzeug
 
                 AccessForm_EnableProgBar(false);
                 AccessForm_EnableWaitLbl(true);
-                Application.DoEvents();
+                // Not on Mono, where pumping from this worker thread deadlocks with the window.
+                if (Type.GetType("Mono.Runtime") == null) Application.DoEvents();
             }
 
             // The return codes are 0x40 for programmed and tested, 0x41 for failed, 0x42 for

@@ -36,7 +36,6 @@ namespace KonfigWerkzeug
         {
             F_GUI = this;
             InitializeComponent();
-            F_SETTINGS = new DialogSettings();
             F_PLAYLIST = new DialogPlaylist();
             F_ABOUT = new DialogAbout();
             CMB_SampleRate.SelectedIndex = 0;
@@ -209,9 +208,14 @@ namespace KonfigWerkzeug
             functions.Call_DeviceTest();
         }
 
+        /// <summary>
+        /// The settings dialog is not modal: Call_SendDeviceSettings hides it, which under Mono
+        /// does not end a modal dialog.
+        /// </summary>
         private void BTN_Settings_Click(object sender, EventArgs e)
         {
-            F_SETTINGS.ShowDialog(this);
+            F_SETTINGS = new DialogSettings();
+            F_SETTINGS.Show(this);
         }
 
         private void BTN_BrowseHex_Click(object sender, EventArgs e)

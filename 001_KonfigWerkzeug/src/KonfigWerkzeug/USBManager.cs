@@ -480,9 +480,11 @@ namespace KonfigWerkzeug
                             UserPort.CloseComPort(UserPort.SelectedPort);
                         }
                     }
-                    // Pumps Windows messages on this thread. The loop has no other delay on the
-                    // connected path, so it calls findDevicePort again straight away.
-                    Application.DoEvents();
+                    // Pumps Windows messages on this thread; not on Mono, where pumping from a
+                    // thread other than the window's deadlocks with the window's own drawing. The
+                    // loop has no other delay on the connected path, so it calls findDevicePort
+                    // again straight away.
+                    if (Type.GetType("Mono.Runtime") == null) Application.DoEvents();
                 }
                 catch 
                 {
