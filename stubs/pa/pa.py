@@ -53,6 +53,7 @@ ap.add_argument('--fault', action='append', default=[], choices=['flash', 'eepro
 ap.add_argument('--standalone', action='store_true', help='start in standalone-programming mode')
 ap.add_argument('--no-recorder', action='store_true', help='no voice recorder connected')
 ap.add_argument('--image', help='file the flashed firmware image is written to')
+ap.add_argument('--mem', help='file the stored mem file is written to')
 opt = ap.parse_args()
 
 
@@ -197,6 +198,9 @@ class Adapter:
         self.frames[number] = p[9:]
         if kind == MEMFILE_LAST:
             self.mem = b''.join(self.frames[i] for i in range(len(self.frames)))
+            if opt.mem:
+                with open(opt.mem, 'wb') as f:
+                    f.write(self.mem)
         self.send([MEM_WRITE_OK])
 
     def tick(self):
