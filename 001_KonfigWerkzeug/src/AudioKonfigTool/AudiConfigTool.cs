@@ -12,8 +12,6 @@ using System.Runtime.InteropServices;
 using System.Text;
 using System.Windows.Forms;
 
-[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("AudioConfigTool.Tests")]
-
 namespace AudioKonfigTool
 {
     public partial class AudiConfigTool : Form
