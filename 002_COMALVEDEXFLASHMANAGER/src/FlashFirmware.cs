@@ -268,11 +268,11 @@ namespace COM.ALVEDEX.FLASHMANAGER
                 else if (e.Data.ToString().StartsWith("Line"))
                 {
                     this._totalResponses++;
-                    // Each "Line" response stands for 45 bytes, so progress is (responses - 1) *
-                    // 45 / image size; for a 4500-byte image the 101st response gives 100 * 45 /
-                    // 4500 = 1.0, then 100 after scaling. If no "Image size" line came first the
+                    // Each "Line" response stands for 45 bytes sent, so progress is responses * 45
+                    // / image size; for a 4500-byte image the 100th response gives 100 * 45 / 4500
+                    // = 1.0, then 100 after scaling. If no "Image size" line came first the
                     // divisor is zero and the float result is infinity or NaN.
-                    this._percentage = (float)((this._totalResponses - 1) * 45) / (float)this._totalBinaryImageSize;
+                    this._percentage = (float)(this._totalResponses * 45) / (float)this._totalBinaryImageSize;
                     this._percentage = this._percentage * 100;
                     int percentage = (int)this._percentage;
 

@@ -355,6 +355,8 @@ def main():
         if ready:
             data = os.read(link.master, 65536)
             if link.plugged:
+                if pa.isp is not None:  # at 38400 baud the bootloader takes and echoes a byte
+                    time.sleep(len(data) * 20 / 38400)
                 pa.feed(data)
         pa.tick()
 

@@ -157,7 +157,7 @@ namespace AudioConfigTool.Tests
             ConstructorInfo line = typeof(DataReceivedEventArgs).GetConstructors(BindingFlags.NonPublic | BindingFlags.Instance)[0];
             foreach (string text in Transfer(90, 2).Concat(new[] { last }))
                 output.Invoke(firmware, new object[] { null, line.Invoke(new object[] { text }) });
-            Assert.Equal(new[] { 0, 50 }, percentages.Take(2));
+            Assert.Equal(new[] { 50, 100 }, percentages.Take(2));
             Assert.Equal(percentage, percentages.Last());
             Assert.Equal(messages, statuses.Skip(statuses.Count - messages.Length));
         }

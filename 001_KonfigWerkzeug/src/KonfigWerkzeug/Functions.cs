@@ -92,6 +92,13 @@ namespace KonfigWerkzeug
             {
                 DeviceComPort = CableSelectComPort();
                 tempComPort = DeviceComPort;
+                // An aborted or failed port search has told the user already, as in FlashFirmware;
+                // monitoring goes on.
+                if (DeviceComPort.Equals("Aborted") || DeviceComPort.Equals(Messages.MSG_Not_Conn))
+                {
+                    Usb.ThreadStart();
+                    return;
+                }
             }
             else
             {
@@ -164,15 +171,15 @@ namespace KonfigWerkzeug
             disp.display_status(sa.Message());
             disp.display_status(Environment.NewLine);
 
-            // Status is read from the message text: any message containing "completed" reopens
-            // tempComPort and restarts monitoring, and any containing "fail" marks the device as
-            // disconnected. These GUI updates run in console mode too.
+            // Status is read from the message text: any message containing "completed" sets the
+            // adapter's port to tempComPort and restarts monitoring, and any containing "fail"
+            // marks the device as disconnected. These GUI updates run in console mode too.
             if (sa.Message().ToLower().Contains("completed"))
             {
                 GUI.F_GUI.LBL_Pct.Text = string.Empty;
                 GUI.F_GUI.PRB_Progress.Visible = false;
                 GUI.F_GUI.PRB_Progress.Value = 0;
-                Usb.openPort(new SerialPort(tempComPort));
+                Usb.SetPortParameters(tempComPort);
                 Usb.ThreadStart();
             }
             else if (sa.Message().ToLower().Contains("fail"))
