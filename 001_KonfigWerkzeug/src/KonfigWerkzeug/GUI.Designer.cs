@@ -147,7 +147,7 @@ partial class GUI {
             this.BTN_BrowseMem.Name = "BTN_BrowseMem";
             this.BTN_BrowseMem.Size = new System.Drawing.Size(30, 23);
             this.BTN_BrowseMem.Text = "...";
-            this.BTN_BrowseMem.Click += new System.EventHandler(this.BTN_BrowseMem_Click);
+            this.BTN_BrowseMem.Click += new System.EventHandler(this.BTN_Browse_Click);
             this.BTN_Download.Location = new System.Drawing.Point(320, 18);
             this.BTN_Download.Name = "BTN_Download";
             this.BTN_Download.Size = new System.Drawing.Size(120, 23);
@@ -175,7 +175,7 @@ partial class GUI {
             this.BTN_BrowseHex.Name = "BTN_BrowseHex";
             this.BTN_BrowseHex.Size = new System.Drawing.Size(30, 23);
             this.BTN_BrowseHex.Text = "...";
-            this.BTN_BrowseHex.Click += new System.EventHandler(this.BTN_BrowseHex_Click);
+            this.BTN_BrowseHex.Click += new System.EventHandler(this.BTN_Browse_Click);
             this.BTN_Flash.Location = new System.Drawing.Point(320, 98);
             this.BTN_Flash.Name = "BTN_Flash";
             this.BTN_Flash.Size = new System.Drawing.Size(120, 23);

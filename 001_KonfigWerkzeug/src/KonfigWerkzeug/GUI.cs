@@ -178,13 +178,17 @@ namespace KonfigWerkzeug
         #endregion
 
         #region Adapter functions
-        private void BTN_BrowseMem_Click(object sender, EventArgs e)
+        /// <summary>
+        /// Puts the chosen mem file or firmware file into the text box beside the button.
+        /// </summary>
+        private void BTN_Browse_Click(object sender, EventArgs e)
         {
+            bool mem = (sender == BTN_BrowseMem);
             OpenFileDialog openFileDialog = new OpenFileDialog();
-            openFileDialog.Filter = "mem files (*.mem)|*.mem";
+            openFileDialog.Filter = mem ? "mem files (*.mem)|*.mem" : "hex files (*.hex)|*.hex|bin files (*.bin)|*.bin";
             if (openFileDialog.ShowDialog() == DialogResult.OK)
             {
-                TXB_MemPath.Text = openFileDialog.FileName;
+                (mem ? TXB_MemPath : TXB_HexPath).Text = openFileDialog.FileName;
             }
         }
 
@@ -216,16 +220,6 @@ namespace KonfigWerkzeug
         {
             F_SETTINGS = new DialogSettings();
             F_SETTINGS.Show(this);
-        }
-
-        private void BTN_BrowseHex_Click(object sender, EventArgs e)
-        {
-            OpenFileDialog openFileDialog = new OpenFileDialog();
-            openFileDialog.Filter = "hex files (*.hex)|*.hex|bin files (*.bin)|*.bin";
-            if (openFileDialog.ShowDialog() == DialogResult.OK)
-            {
-                TXB_HexPath.Text = openFileDialog.FileName;
-            }
         }
 
         private void BTN_Flash_Click(object sender, EventArgs e)
