@@ -38,5 +38,25 @@ namespace AudioConfigTool.Tests
             Assert.Equal(1, Run(out string output, "-bogus"));
             Assert.Equal(Messages.ConsoleWrongCmdArgs, output);
         }
+
+        [Theory]
+        [InlineData("-memfile:a.mem", "memfile", "a.mem")]
+        [InlineData("--memfile=a.mem", "memfile", "a.mem")]
+        [InlineData("/memfile:\"C:\\a b.mem\"", "memfile", "C:\\a b.mem")]
+        [InlineData("/param3:\"Test-:-work\"", "param3", "Test-:-work")]
+        [InlineData("-?", "?", "true")]
+        public void CmdArgumentsTakeTheSwitchForms(string arg, string name, string value)
+        {
+            Assert.Equal(value, new CMDArguments(new[] { arg })[name]);
+        }
+
+        [Fact]
+        public void CmdArgumentsTakeASeparateValueAndKeepTheFirst()
+        {
+            CMDArguments arguments = new CMDArguments(new[] { "-infomem", "-MemFile", "'x.mem'", "-memfile:y.mem" });
+            Assert.Equal("true", arguments["infomem"]);
+            Assert.Equal("x.mem", arguments["memfile"]);
+            Assert.Null(arguments["firmware"]);
+        }
     }
 }
