@@ -1,6 +1,3 @@
-using System;
-using System.IO;
-using AudioKonfigTool;
 using KonfigWerkzeug;
 using Xunit;
 
@@ -11,18 +8,7 @@ namespace AudioConfigTool.Tests
     {
         static int Run(out string output, params string[] args)
         {
-            var writer = new StringWriter();
-            TextWriter old = Console.Out;
-            Console.SetOut(writer);
-            try
-            {
-                return Program.Main(args);
-            }
-            finally
-            {
-                Console.SetOut(old);
-                output = writer.ToString();
-            }
+            return ConsoleCommandTests.Run(out output, out string returned, args);
         }
 
         [Fact]
