@@ -20,7 +20,7 @@ namespace AudioConfigTool.Tests
     public class FirmwareTests
     {
         /// <summary>Writes data as an Intel HEX file of 16-byte records.</summary>
-        static string HexFile(byte[] data)
+        internal static string HexFile(byte[] data)
         {
             string path = Path.Combine(Path.GetTempPath(), "fw.hex");
             var lines = new List<string>();

@@ -113,6 +113,22 @@ namespace AudioConfigTool.Tests
         }
 
         [Fact]
+        public void FlashFirmwareAfterADownloadShowsAllFourSteps()
+        {
+            // the download leaves the progress bar's range at its frames, less than the flash's 100 %
+            string memFile = Path.Combine(Path.GetTempPath(), "GuiFlash.mem");
+            File.WriteAllBytes(memFile, new byte[5 * 4096]);
+            WithConnectedWindow(gui =>
+            {
+                Assert.Equal(0, gui.functions.DownloadMemFile(memFile, ""));
+                gui.TXB_HexPath.Text = FirmwareTests.HexFile(new byte[4096]);
+                Click(gui, "BTN_Flash_Click");
+                PumpUntil(() => gui.TXB_Status.Text.Contains("COMPLETED") && gui.TSL_Left.Text == "connected");
+                Assert.Contains("(Step 3 of 4) RESETTING DEVICE", gui.TXB_Status.Text);
+            });
+        }
+
+        [Fact]
         public void SettingsAreSentAndReadBack()
         {
             WithConnectedWindow(gui =>

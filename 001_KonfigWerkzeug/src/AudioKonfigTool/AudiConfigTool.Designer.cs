@@ -174,7 +174,7 @@ namespace AudioKonfigTool
 
         private System.Windows.Forms.NumericUpDown NewNumeric(int x, int y, decimal Maximum, decimal Increment, int DecimalPlaces)
         {
-            System.Windows.Forms.NumericUpDown Numeric = new System.Windows.Forms.NumericUpDown();
+            System.Windows.Forms.NumericUpDown Numeric = new KonfigWerkzeug.CNumericUpDown();
             Numeric.Location = new System.Drawing.Point(x, y);
             Numeric.Size = new System.Drawing.Size(100, 20);
             Numeric.Maximum = Maximum;

@@ -19,15 +19,15 @@ namespace AudioKonfigTool2
             this.label_TriggerType = new System.Windows.Forms.Label();
             this.comboBox_TriggerType = new System.Windows.Forms.ComboBox();
             this.label_DebounceTime = new System.Windows.Forms.Label();
-            this.numericUpDown_DebounceTime = new System.Windows.Forms.NumericUpDown();
+            this.numericUpDown_DebounceTime = new KonfigWerkzeug.CNumericUpDown();
             this.label_IgnoreTime = new System.Windows.Forms.Label();
-            this.numericUpDown_IgnoreTime = new System.Windows.Forms.NumericUpDown();
+            this.numericUpDown_IgnoreTime = new KonfigWerkzeug.CNumericUpDown();
             this.label_AckComb = new System.Windows.Forms.Label();
-            this.numericUpDown_AckComb = new System.Windows.Forms.NumericUpDown();
+            this.numericUpDown_AckComb = new KonfigWerkzeug.CNumericUpDown();
             this.label_ClrCmdComb = new System.Windows.Forms.Label();
-            this.numericUpDown_ClrCmdComb = new System.Windows.Forms.NumericUpDown();
+            this.numericUpDown_ClrCmdComb = new KonfigWerkzeug.CNumericUpDown();
             this.label_ConfId = new System.Windows.Forms.Label();
-            this.numericUpDown_ConfId = new System.Windows.Forms.NumericUpDown();
+            this.numericUpDown_ConfId = new KonfigWerkzeug.CNumericUpDown();
             this.checkBox_VolumeCtrl = new System.Windows.Forms.CheckBox();
             this.checkBox_CmdBuf = new System.Windows.Forms.CheckBox();
             this.checkBox_PreemptScd = new System.Windows.Forms.CheckBox();
@@ -115,7 +115,6 @@ namespace AudioKonfigTool2
             this.numericUpDown_DebounceTime.Name = "numericUpDown_DebounceTime";
             this.numericUpDown_DebounceTime.Size = new System.Drawing.Size(120, 20);
             this.numericUpDown_DebounceTime.ValueChanged += new System.EventHandler(this.Config_Changed);
-            this.numericUpDown_DebounceTime.Leave += new System.EventHandler(this.numericUpDown_Leave);
             // 
             // label_IgnoreTime
             // 
@@ -131,7 +130,6 @@ namespace AudioKonfigTool2
             this.numericUpDown_IgnoreTime.Name = "numericUpDown_IgnoreTime";
             this.numericUpDown_IgnoreTime.Size = new System.Drawing.Size(120, 20);
             this.numericUpDown_IgnoreTime.ValueChanged += new System.EventHandler(this.Config_Changed);
-            this.numericUpDown_IgnoreTime.Leave += new System.EventHandler(this.numericUpDown_Leave);
             // 
             // label_AckComb
             // 
@@ -147,7 +145,6 @@ namespace AudioKonfigTool2
             this.numericUpDown_AckComb.Name = "numericUpDown_AckComb";
             this.numericUpDown_AckComb.Size = new System.Drawing.Size(120, 20);
             this.numericUpDown_AckComb.ValueChanged += new System.EventHandler(this.Config_Changed);
-            this.numericUpDown_AckComb.Leave += new System.EventHandler(this.numericUpDown_Leave);
             // 
             // label_ClrCmdComb
             // 
@@ -163,7 +160,6 @@ namespace AudioKonfigTool2
             this.numericUpDown_ClrCmdComb.Name = "numericUpDown_ClrCmdComb";
             this.numericUpDown_ClrCmdComb.Size = new System.Drawing.Size(120, 20);
             this.numericUpDown_ClrCmdComb.ValueChanged += new System.EventHandler(this.Config_Changed);
-            this.numericUpDown_ClrCmdComb.Leave += new System.EventHandler(this.numericUpDown_Leave);
             // 
             // label_ConfId
             // 
@@ -180,7 +176,6 @@ namespace AudioKonfigTool2
             this.numericUpDown_ConfId.Name = "numericUpDown_ConfId";
             this.numericUpDown_ConfId.Size = new System.Drawing.Size(120, 20);
             this.numericUpDown_ConfId.ValueChanged += new System.EventHandler(this.Config_Changed);
-            this.numericUpDown_ConfId.Leave += new System.EventHandler(this.numericUpDown_Leave);
             // 
             // checkBox_VolumeCtrl
             // 

@@ -169,18 +169,6 @@ namespace AudioKonfigTool2
             playlistForm1.CheckForInconsistentSampleRates();
         }
 
-        /// <summary>
-        /// Under Mono a typed number is taken only on Enter; leaving the field takes it as well.
-        /// </summary>
-        private void numericUpDown_Leave(object sender, EventArgs e)
-        {
-            NumericUpDown field = (NumericUpDown)sender;
-            long value;
-
-            if (long.TryParse(field.Text, field.Hexadecimal ? System.Globalization.NumberStyles.HexNumber : System.Globalization.NumberStyles.Integer, null, out value))
-                field.Value = Math.Max(field.Minimum, Math.Min(field.Maximum, value));
-        }
-
         private void dataGridView_Signals_CellValueChanged(object sender, DataGridViewCellEventArgs e)
         {
             Config_Changed(sender, e);

@@ -107,9 +107,9 @@ internal partial class DialogPlaylist : Form {
 
             if(selectedIndex != 0) {
 
-                // The clone goes one slot higher after the original is removed, e.g. index 2
-                // becomes 1. At index 0 nothing moves.
-                ListViewItem clonedLVI = (ListViewItem) LIV_Playlist.Items[selectedIndex].Clone();
+                // The item goes one slot higher after it is removed, e.g. index 2 becomes 1.
+                // At index 0 nothing moves.
+                ListViewItem clonedLVI = LIV_Playlist.Items[selectedIndex];
 
                 LIV_Playlist.Items.RemoveAt(selectedIndex);
 
@@ -131,7 +131,7 @@ internal partial class DialogPlaylist : Form {
 
             if(selectedIndex + 1 != LIV_Playlist.Items.Count) {
 
-                ListViewItem clonedLVI = (ListViewItem)LIV_Playlist.Items[selectedIndex].Clone();
+                ListViewItem clonedLVI = LIV_Playlist.Items[selectedIndex];
 
                 LIV_Playlist.Items.RemoveAt(selectedIndex);
 

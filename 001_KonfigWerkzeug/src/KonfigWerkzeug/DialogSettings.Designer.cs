@@ -25,7 +25,7 @@ partial class DialogSettings {
 
             this.CHK_EMVMode = new System.Windows.Forms.CheckBox();
             this.LBL_TestDuration = new System.Windows.Forms.Label();
-            this.NUD_TestDuration = new System.Windows.Forms.NumericUpDown();
+            this.NUD_TestDuration = new KonfigWerkzeug.CNumericUpDown();
             this.LBL_SpiFrequency = new System.Windows.Forms.Label();
             this.CMB_SpiFrequency = new System.Windows.Forms.ComboBox();
             this.BTN_Send = new System.Windows.Forms.Button();

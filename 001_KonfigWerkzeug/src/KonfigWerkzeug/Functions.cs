@@ -161,6 +161,7 @@ namespace KonfigWerkzeug
             if (!IsConsole)
             {
                 GUI.F_GUI.PRB_Progress.Visible = true;
+                GUI.F_GUI.PRB_Progress.Maximum = 100;
                 GUI.F_GUI.PRB_Progress.Value = pa.Percentage();
                 GUI.F_GUI.LBL_Pct.Text = pa.Percentage().ToString() + "%";
             }
