@@ -153,7 +153,7 @@ namespace COM.ALVEDEX.FLASHMANAGER
             if (_percentage >= 100.0f)
             {
                 StatusChangedArgs sa = new StatusChangedArgs("(Step 4 of 4) COMPLETED");
-                FlashStatusChanged(this, sa);
+                FlashStatusChanged?.Invoke(this, sa);
             }
         }
 
@@ -171,6 +171,8 @@ namespace COM.ALVEDEX.FLASHMANAGER
             _flashProcess.StartInfo.Arguments = @"-debug5 -control " + "\"" + _firmwarePath + "\""  + " " + _comPort + " " + _flashBaudRate + " " + _oscillator + "";
             _flashProcess.Start();
             _flashProcess.BeginOutputReadLine();
+            // The error stream is only drained, so a full pipe never blocks the programmer.
+            _flashProcess.StandardError.ReadToEndAsync();
 
             try
             {
@@ -198,10 +200,11 @@ namespace COM.ALVEDEX.FLASHMANAGER
             }
 
             PercentageChangedArgs pa = new PercentageChangedArgs(newPercentage);
-            PercentageChanged(this, pa);
+            PercentageChanged?.Invoke(this, pa);
 
             if (_newStatus != _oldStatus)
             {
+                _oldStatus = _newStatus;
                 string message = string.Empty;
                 switch (_newStatus)
                 {
@@ -241,14 +244,14 @@ namespace COM.ALVEDEX.FLASHMANAGER
 
                 }
                 StatusChangedArgs sa = new StatusChangedArgs(message);
-                FlashStatusChanged(this, sa);
+                FlashStatusChanged?.Invoke(this, sa);
 
                 if (flashFailed)
                 {
                     StatusChangedArgs fsa = new StatusChangedArgs("FLASH PROGRESS FAILED");
-                    FlashStatusChanged(this, fsa);
+                    FlashStatusChanged?.Invoke(this, fsa);
                     PercentageChangedArgs fpa = new PercentageChangedArgs(0);
-                    PercentageChanged(this, fpa);
+                    PercentageChanged?.Invoke(this, fpa);
                 }
             }
         }
@@ -276,16 +279,13 @@ namespace COM.ALVEDEX.FLASHMANAGER
                     this._percentage = this._percentage * 100;
                     int percentage = (int)this._percentage;
 
-                    // The previous status is saved before the new one is set, so ProgressChanged
-                    // announces a status only once even though every transfer line reports
-                    // progress.
-                    _oldStatus = _newStatus;
+                    // ProgressChanged keeps the status it announced last, so it announces a status
+                    // only once even though every transfer line reports progress.
                     _newStatus = StatusType.TRANSFERRING_DATA;
                     _bgFlashDevice.ReportProgress(percentage);
                 }
                 else if (e.Data.ToString().Contains("Error") || e.Data.ToString().Equals("E"))
                 {
-                    _oldStatus = _newStatus;
                     // The exact line "E" is checked first because it also matches the outer
                     // Contains("Error") test's branch and must not fall through to the generic
                     // connection error.
@@ -321,7 +321,18 @@ namespace COM.ALVEDEX.FLASHMANAGER
             // partial flash the process exit just cleans up.
             if (_percentage >= 100.0f)
             {
-                ResetDevice();
+                try
+                {
+                    ResetDevice();
+                }
+                catch (Exception)
+                {
+                    // The port could not be opened for the reset (cable removed or port busy):
+                    // a connection error, not a completed flash; the cleanup below still runs.
+                    _newStatus = StatusType.OTHER_CONNECTION_ERROR;
+                    _percentage = 0.0f;
+                    _bgFlashDevice.ReportProgress(0);
+                }
             }
 
             _flashProcess.CancelOutputRead();
@@ -336,8 +347,7 @@ namespace COM.ALVEDEX.FLASHMANAGER
 
         private void ResetDevice()
         {
-            // The status is set without saving the old one; ProgressChanged still differs from
-            // TRANSFERRING_DATA and announces step 3.
+            // ProgressChanged last announced TRANSFERRING_DATA, so it announces step 3.
             _newStatus = StatusType.RESET_DEVICE;
             _bgFlashDevice.ReportProgress(100);
 

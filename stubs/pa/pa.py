@@ -49,7 +49,8 @@ ap.add_argument('--folder', default='.', help='folder of the extra names')
 ap.add_argument('--fw', default='2.3', help='firmware version major.minor')
 ap.add_argument('--spi', type=int, default=3000000, help='SPI clock in Hz until settings come')
 ap.add_argument('--battery', type=float, default=4.1, help='battery voltage in V')
-ap.add_argument('--fault', action='append', default=[], choices=['flash', 'eeprom'])
+ap.add_argument('--fault', action='append', default=[], choices=['flash', 'eeprom', 'frame'],
+                help='failed self-test part, or frame: the first mem file frame is lost once')
 ap.add_argument('--standalone', action='store_true', help='start in standalone-programming mode')
 ap.add_argument('--no-recorder', action='store_true', help='no voice recorder connected')
 ap.add_argument('--image', help='file the flashed firmware image is written to')
@@ -193,6 +194,8 @@ class Adapter:
                 or (kind == MEMFILE_FIRST) != (number == 0) or number > len(self.frames) \
                 or (kind != MEMFILE_FIRST and not self.frames):
             return self.send([ERR])
+        if kind == MEMFILE_FIRST and 'frame' in opt.fault:
+            return opt.fault.remove('frame')  # lost once: no reply
         if kind == MEMFILE_FIRST:
             self.frames, self.mem, self.info = {}, None, None
         self.frames[number] = p[9:]

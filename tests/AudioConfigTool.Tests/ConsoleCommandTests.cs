@@ -65,18 +65,18 @@ namespace AudioConfigTool.Tests
 
         /// <summary>Download a mem file of three 4096-byte frames and a short one, read its name
         /// back and program the voice recorder from it, once with the found and once with the
-        /// manual port.</summary>
+        /// manual port, there with the start frame lost once and sent again.</summary>
         [Theory]
-        [InlineData("", ":com3")]
-        [InlineData(":com3", "")]
-        public void MemFileIsDownloadedReadBackAndProgrammed(string port, string otherPort)
+        [InlineData("", ":com3", "")]
+        [InlineData(":com3", "", "--fault frame")]
+        public void MemFileIsDownloadedReadBackAndProgrammed(string port, string otherPort, string options)
         {
             string mem = Path.Combine(Path.GetTempPath(), "voice1.mem");
             string stored = Path.GetTempFileName();
             var data = new byte[3 * 4096 + 100];
             new Random(7).NextBytes(data);
             File.WriteAllBytes(mem, data);
-            using (new PaStandIn("--mem \"" + stored + "\"", "COM3,com3"))
+            using (new PaStandIn("--mem \"" + stored + "\" " + options, "COM3,com3"))
             {
                 Assert.Equal(0, Run(out string output, out string returned, "-memfile:" + mem + port));
                 Assert.Contains("MEMFILE = OK. File name: voice1.mem", returned);

@@ -5,6 +5,8 @@ using System.IO;
 using System.IO.Ports;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
+using System.Threading.Tasks;
 using COM.ALVEDEX.FLASHMANAGER;
 using COM.ALVEDEX.FLASHMANAGER.CustomEventArgs;
 using KonfigWerkzeug;
@@ -139,6 +141,50 @@ namespace AudioConfigTool.Tests
             Assert.Contains("\r50 %", output);
             Assert.Contains("\r100 %", output);
             Assert.Contains(message, output);
+        }
+
+        [Fact]
+        public void IspWrapperDrainsTheProgrammersErrorStream()
+        {
+            // more than a pipe holds goes to the error stream before the result line
+            string script = Script("head -c 300000 /dev/zero >&2", "echo 'Download Finished...'");
+            var isp = new ISPWrapper();
+            isp.Process.StartInfo.FileName = "sh";
+            isp.SetArguments(script);
+            TextWriter old = Console.Out;
+            Console.SetOut(new StringWriter());
+            try
+            {
+                Task<int> flash = Task.Run(() => isp.Flash(true));
+                Assert.True(flash.Wait(30000), "the programmer blocked on its error stream");
+                Assert.Equal(0, flash.Result);
+            }
+            finally
+            {
+                Console.SetOut(old);
+            }
+        }
+
+        /// <summary>The cable is gone when the device is to be reset after a full transfer: a
+        /// status-only subscriber hears of a connection error, and the work ends.</summary>
+        [Fact]
+        public void FailedResetAfterTheTransferIsAConnectionError()
+        {
+            var firmware = new FlashFirmware("fw.hex", "/dev/ttyUSB99", 38400, 10000, 1152000);
+            var statuses = new List<string>();
+            firmware.FlashStatusChanged += (s, sa) => statuses.Add(sa.Message());
+            Func<string, FieldInfo> field = name => typeof(FlashFirmware).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance);
+            // the programmer has run and ended, its last line at 100 %
+            var programmer = (Process)field("_flashProcess").GetValue(firmware);
+            programmer.EnableRaisingEvents = false;
+            programmer.StartInfo.FileName = "true";
+            programmer.Start();
+            programmer.BeginOutputReadLine();
+            programmer.WaitForExit();
+            field("_percentage").SetValue(firmware, 100.0f);
+            typeof(FlashFirmware).GetMethod("_flashProcess_Exited", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(firmware, new object[] { null, EventArgs.Empty });
+            Assert.True(((ManualResetEvent)field("_flashProcessCompleted").GetValue(firmware)).WaitOne(0));
+            Assert.Equal(new[] { "(Step 3 of 4) RESETTING DEVICE", "CONNECTION ERROR", "FLASH PROGRESS FAILED" }, statuses);
         }
 
         [Theory]

@@ -54,6 +54,14 @@ namespace AudioConfigTool.Tests
             }
         }
 
+        [Fact]
+        public void ResetFailsWhenThePortCannotBeOpened()
+        {
+            var usb = new USBManager();
+            usb.SetPortParameters("/dev/ttyUSB99");
+            Assert.False(usb.resetDevice());
+        }
+
         /// <summary>A frame framed by writeBytes2ComPort is answered by its own reply while its
         /// checksum holds, and by ERR once one covered byte changes.</summary>
         [Theory]

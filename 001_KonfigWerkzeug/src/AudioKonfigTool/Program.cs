@@ -207,9 +207,10 @@ namespace AudioKonfigTool
                         RWFile.WriteReturnFile(System.DateTime.Now.ToString() + "\tFW = ERROR. N.A." + Messages.NewLine);
                         return intreturn;
                     }
-                    // Replies shorter than 6 bytes are treated as errors. A leading 0x13 gets the
-                    // connection message and any other value gets the version message.
-                    if (settings.Length < 6)
+                    // Replies shorter than the 7-byte settings reply are treated as errors. A
+                    // leading 0x13 gets the connection message and any other value gets the
+                    // version message.
+                    if (settings.Length < DFU_ReplyCodes.DFU_Settings)
                     {
                         if (settings[0] == 0x13)
                         {

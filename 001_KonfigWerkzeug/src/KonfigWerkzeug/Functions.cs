@@ -121,8 +121,8 @@ namespace KonfigWerkzeug
             firm.FlashStatusChanged += new FlashFirmware.StatusChangingHandler(firm_FlashStatusChanged);
             firm.PercentageChanged += new FlashFirmware.PercentageChangingHandler(firm_PercentageChanged);
             // If the first attempt throws, the port is opened once and released again, and the
-            // monitor thread is started and stopped, before a single retry. A second failure only
-            // prints advice.
+            // monitor thread is started and stopped, before a single retry. A second failure
+            // prints advice and starts monitoring again.
             try
             {
                 firm.StartFlashProgress(); 
@@ -151,6 +151,7 @@ namespace KonfigWerkzeug
                     disp.display_status(Environment.NewLine);
                     disp.display_status("1. Start the restore progress again and connect the USB device to another port.");
                     disp.display_status(Environment.NewLine);
+                    Usb.ThreadStart();
                 }
             }
         }        
@@ -303,6 +304,7 @@ namespace KonfigWerkzeug
                 if (IsConsole)
                     RWFile.WriteReturnFile((System.DateTime.Now) + "\tFLASH = ERROR. Hex file not found" + Messages.NewLine);
                     
+                Usb.ContinueMonitoring();
                 AccessForm_UpdateFunctionCtrl(true);
                 disp.display_status("clear");
                 return returnValue;
@@ -317,6 +319,7 @@ namespace KonfigWerkzeug
                 if (IsConsole)
                     RWFile.WriteReturnFile((System.DateTime.Now) + "\tFLASH = ERROR. The ressource file \'lpcprog.exe\' is missing" + Messages.NewLine);
 
+                Usb.ContinueMonitoring();
                 AccessForm_UpdateFunctionCtrl(true);
                 disp.display_status("clear");
                 return returnValue;
@@ -550,6 +553,11 @@ namespace KonfigWerkzeug
                     Messages.Output(IsConsole, Messages.CantConnectToPa, "Error");
                     if (IsConsole)
                         RWFile.WriteReturnFile((System.DateTime.Now) + "\tMEMFILE = ERROR. Connection problem" + Messages.NewLine);
+                    else
+                    {
+                        Usb.ContinueMonitoring();
+                        AccessForm_UpdateFunctionCtrl(true);
+                    }
                 }
                 else
                 {
@@ -677,6 +685,7 @@ namespace KonfigWerkzeug
                 if (Usb.HoldMonitoringWaiter() == false)
                 {
                     Messages.Output(IsConsole, Messages.ProgrammingCantConn, "Error");
+                    Usb.ContinueMonitoring();
                     AccessForm_UpdateFunctionCtrl(true);
                     return returnValue;
                 }

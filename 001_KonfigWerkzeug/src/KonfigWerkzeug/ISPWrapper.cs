@@ -96,6 +96,8 @@ namespace KonfigWerkzeug
                     // A start failure ends at once with 1 and does not count as a retry.
                     return BackVal;
                 }
+                // The error stream is only drained, so a full pipe never blocks the programmer.
+                this.FlashProcess.StandardError.ReadToEndAsync();
                 int img_size = 0;
                 int curr_pos = 0;
                 float MyProgPercent = 0;
@@ -272,6 +274,11 @@ namespace KonfigWerkzeug
                     {
                         // Any exception while reading or parsing ends flashing with whatever
                         // result was reached so far: 0 if "Download" was already seen, else 1.
+                        // A programmer still writing lines is stopped, so it frees the port.
+                        if (line != null && !this.FlashProcess.HasExited)
+                        {
+                            this.FlashProcess.Kill();
+                        }
                         return BackVal;
                     }
                 }//while (!FlashProcess.HasExited)

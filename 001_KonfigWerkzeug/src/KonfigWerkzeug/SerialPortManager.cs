@@ -22,6 +22,8 @@ namespace KonfigWerkzeug
         SerialPort m_previousPort = new SerialPort();
         SerialPort m_selectedPort = new SerialPort();
         static int dataread = 0;
+        // Guards usbReadArray and datareceived between the serial event thread and the waits.
+        static readonly object receiveLock = new object();
         internal byte testVar;
         // Mono never raises DataReceived, so there the waits below poll it.
         static readonly bool pollDataReceived = Type.GetType("Mono.Runtime") != null;
@@ -63,7 +65,7 @@ namespace KonfigWerkzeug
         {
             bool funcReturn = false;
             // The handler is built again on every open. It is attached only when the port actually
-            // opens, so a port that is already open and unchanged gets no extra subscription.
+            // opens, and an earlier one is detached first, so a reopened port keeps one subscription.
             SerialDataReceivedEventHandler = new System.IO.Ports.SerialDataReceivedEventHandler(DataReceived);
             try
             {
@@ -85,6 +87,7 @@ namespace KonfigWerkzeug
                             // Timeouts are set only after a successful Open.
                             portToOpen.ReadTimeout = 5000;
                             portToOpen.WriteTimeout = 5000;
+                            portToOpen.DataReceived -= SerialDataReceivedEventHandler;
                             portToOpen.DataReceived += SerialDataReceivedEventHandler;
 
                             if (UserInterfaceData != null)
@@ -148,7 +151,10 @@ namespace KonfigWerkzeug
             {
                 if (comPortExists)
                 {
-                    OpenComPort(SelectedPort);
+                    if (!OpenComPort(SelectedPort) && !SelectedPort.IsOpen)
+                    {
+                        return false;
+                    }
 
                     // Pulsing DTR high for 200 ms serves as the device reset. The one-second wait
                     // afterwards gives the device time before the next access.
@@ -267,11 +273,15 @@ namespace KonfigWerkzeug
                     if (pollDataReceived) DataReceived(SelectedPort, null);
                     // Only the first byte of the buffer is checked. With clear_flag set, the
                     // buffer is wiped on every poll, so the ack has to arrive between two checks.
-                    bool res = (usbReadArray[0] == ack);
-                    if (clear_flag) Array.Clear(usbReadArray, 0, usbReadArray.Length);
-                    // Resetting the count lets the next received chunk be written from index 0
-                    // again.
-                    datareceived = 0; // read received data
+                    bool res;
+                    lock (receiveLock)
+                    {
+                        res = (usbReadArray[0] == ack);
+                        if (clear_flag) Array.Clear(usbReadArray, 0, usbReadArray.Length);
+                        // Resetting the count lets the next received chunk be written from index 0
+                        // again.
+                        datareceived = 0; // read received data
+                    }
                     if (res)
                         return true;
                     else
@@ -345,10 +355,13 @@ namespace KonfigWerkzeug
 
                     // Appends at datareceived. If datareceived + i exceeds 2048, Read throws and
                     // the catch resets the count to zero.
-                    int rd = SelectedPort.Read(usbReadArray, datareceived, i);
-                    // The requested count i is added, not the number of bytes actually read, rd.
-                    if (rd != 0)
-                        datareceived += i;
+                    lock (receiveLock)
+                    {
+                        int rd = SelectedPort.Read(usbReadArray, datareceived, i);
+                        // Only the bytes actually read, rd, are counted.
+                        if (rd != 0)
+                            datareceived += rd;
+                    }
                 }
                 else
                 {

@@ -1254,8 +1254,8 @@ namespace KonfigWerkzeug
                         }
                         else
                         {
-                            //repeat sending data block i has failed
-                            if (i > 0)
+                            //repeat sending data block i has failed, the start frame 0 included
+                            if (i >= 0)
                             {
                                 //repeat send data block at max 3 times
                                 if (failFsidCounter > 2)
