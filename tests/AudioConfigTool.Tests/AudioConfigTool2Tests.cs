@@ -1,6 +1,8 @@
 using System;
+using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using AudioKonfigTool2;
 using Xunit;
@@ -49,6 +51,49 @@ namespace AudioConfigTool.Tests
                 tool.AudFiles[i + 1].Path = pathsByInput[i];
             tool.playlistForm1.Load_Grid();
             return tool;
+        }
+
+        /// <summary>
+        /// Runs act while modal windows are answered: the open dialog takes file, any other is
+        /// closed. Returns the titles of the windows shown.
+        /// </summary>
+        static string Answering(Action act, string file = null)
+        {
+            string dialogs = "";
+            var timer = new Timer { Interval = 200 };
+            timer.Tick += (s, e) =>
+            {
+                foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToArray())
+                {
+                    ComboBox name = f.Controls.OfType<ComboBox>().FirstOrDefault(c => c.GetType() == typeof(ComboBox) && c.Text == "");
+                    if (f.Text != "Open")
+                    {
+                        dialogs += f.Text;
+                        f.Close();
+                    }
+                    else if (name != null)
+                    {
+                        dialogs += f.Text;
+                        name.Text = file;
+                        f.Controls.OfType<Button>().First(b => b.Text == "Open").PerformClick();
+                    }
+                }
+            };
+            timer.Start();
+            try { act(); }
+            finally { timer.Dispose(); }
+            return dialogs;
+        }
+
+        static void Raise(DataGridView grid, string method, EventArgs args)
+        {
+            typeof(DataGridView).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(grid, new object[] { args });
+        }
+
+        static void ClickRowHeader(DataGridView grid, int row)
+        {
+            Rectangle r = grid.GetCellDisplayRectangle(-1, row, false);
+            Raise(grid, "OnMouseClick", new MouseEventArgs(MouseButtons.Left, 1, r.X + r.Width / 2, r.Y + r.Height / 2, 0));
         }
 
         [Fact]
@@ -191,6 +236,74 @@ namespace AudioConfigTool.Tests
                 grid.Rows[1].Cells["Volume"].Value = volume;
                 Assert.Equal(error, grid.Rows[1].Cells[column].ErrorText);
                 Assert.False(tool.playlistForm1.EndValidateGrid(false));
+            }
+        }
+
+        [Fact]
+        public void AudioFilesHeldOpenForReadingAreLoadedCheckedAndWritten()
+        {
+            // Another reader sharing only reading keeps the files from being opened for writing,
+            // as a read-only file would (root ignores the read-only permission here).
+            string mem = Path.Combine(dir, "a.mem");
+            using (new FileStream(wav, FileMode.Open, FileAccess.Read, FileShare.Read))
+            using (new FileStream(taggedMp3, FileMode.Open, FileAccess.Read, FileShare.Read))
+            {
+                AudiConfigTool tool = null;
+                Assert.Equal("", Answering(() => tool = ToolWith(wav, taggedMp3)));
+                using (tool)
+                {
+                    Assert.Equal(new[] { "", "" }, Enumerable.Range(0, 2).Select(r => Grid(tool).Rows[r].Cells["FileName"].ErrorText));
+                    Assert.Equal(Configs.DefaultCfgSize() + 2044 + 3 * 417, tool.progressBar_Flash.Value);
+                    Assert.True(tool.playlistForm1.EndValidateGrid(false));
+                    Assert.Equal(MemFileCreator.Errors.NONE, tool.CreateMemFile(mem));
+                }
+            }
+            byte[] data = File.ReadAllBytes(mem);
+            Assert.Equal(File.ReadAllBytes(taggedMp3).Skip(TagLen), data.Skip(data.Length - 3 * 417));
+        }
+
+        [Fact]
+        public void MemFileTakesAudioFilesWithAMixedCaseExtension()
+        {
+            string mixedWav = Path.Combine(dir, "Tone.Wav"), mixedMp3 = Path.Combine(dir, "Plain.Mp3");
+            File.Copy(wav, mixedWav);
+            File.Copy(mp3, mixedMp3);
+            using (AudiConfigTool tool = ToolWith(mixedWav, mixedMp3))
+            {
+                Assert.True(tool.playlistForm1.EndValidateGrid(false));
+                Assert.Equal(MemFileCreator.Errors.NONE, tool.CreateMemFile(Path.Combine(dir, "a.mem")));
+            }
+        }
+
+        [Theory]
+        [InlineData("64", "Only inputs between 0..63 are valid!")]
+        [InlineData("x", "Only digits are allowed!")]
+        public void AddAfterAnInputOutOfRangeTakesTheFileAndKeepsTheError(string input, string error)
+        {
+            using (AudiConfigTool tool = ToolWith(wav))
+            {
+                DataGridView grid = Grid(tool);
+                grid.Rows[0].Cells["BinaryInput"].Value = input;
+                Assert.Equal("Open", Answering(() => Raise(grid, "OnCellContentClick", new DataGridViewCellEventArgs(grid.Columns["SetFile"].Index, 0)), mp3));
+
+                Assert.Equal(mp3, grid.Rows[0].Cells["AudioFile"].Value);
+                Assert.Equal(error, grid.Rows[0].Cells["BinaryInput"].ErrorText);
+                Assert.False(tool.playlistForm1.EndValidateGrid(false));
+            }
+        }
+
+        [Fact]
+        public void DeletingARowWhoseFileIsGoneRemovesTheRow()
+        {
+            using (AudiConfigTool tool = ToolWith(wav, mp3))
+            {
+                DataGridView grid = Grid(tool);
+                File.Delete(mp3);
+                ClickRowHeader(grid, 1);
+
+                Assert.Equal(new object[] { wav, null }, grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells["AudioFile"].Value));
+                Assert.Null(tool.AudFiles[2].Path);
+                Assert.True(tool.playlistForm1.EndValidateGrid(false));
             }
         }
     }

@@ -196,7 +196,7 @@ namespace AudioKonfigTool2
             {
                 case Configs.AudioType.MP3:
                     byte[] header = new byte[10];
-                    using (FileStream fs = new FileStream(path, FileMode.Open))
+                    using (FileStream fs = new FileStream(path, FileMode.Open, FileAccess.Read))
                     {
                         fs.Read(header, 0, 10);
                         if ((header[0] == 'I') && (header[1] == 'D') && (header[2] == '3'))
@@ -250,9 +250,8 @@ namespace AudioKonfigTool2
         {
             string[] substr = path.Split('.');
 
-            // Only the text after the last dot is checked, and only all-upper or all-lower case is
-            // recognised. A mixed case such as "Mp3" gives NONE.
-            switch (substr.Last())
+            // Only the text after the last dot is checked, in any case, as the playlist accepts it.
+            switch (substr.Last().ToLower())
             {
                 case "MP3":
                 case "mp3":
@@ -334,7 +333,7 @@ namespace AudioKonfigTool2
                 {
                     //Write the tracks
                     byte[] byte_struct = new byte[_AudFiles[i].Cfg.Length];
-                    using (FileStream fs = new FileStream(_AudFiles[i].Path, FileMode.Open))
+                    using (FileStream fs = new FileStream(_AudFiles[i].Path, FileMode.Open, FileAccess.Read))
                     {
                         fs.Read(byte_struct, 0, (int)_AudFiles[i].Cfg.Length);
                         // The buffer holds only Cfg.Length bytes, which is already the length

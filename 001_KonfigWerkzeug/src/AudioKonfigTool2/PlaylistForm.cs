@@ -196,28 +196,24 @@ namespace AudioKonfigTool2
         {
             if (dataGridView1.Rows[rowIndex].Cells[BinaryInput.Index].Value != null)
             {
-                int idx = int.Parse(dataGridView1.Rows[rowIndex].Cells[BinaryInput.Index].Value.ToString());
+                int idx;
 
                 if ((dataGridView1.Rows[rowIndex].Cells[AudioFile.Index].Value != null) && 
                    (File.Exists(dataGridView1.Rows[rowIndex].Cells[AudioFile.Index].Value.ToString())))
                 {
-                    if (idx < _AudFiles.Length)
+                    // The old file is the one in this row's AudioFile cell, whatever input the row
+                    // has now. Its size is released only if no other row still uses it, which
+                    // keeps the flash total counting each file once.
+                    if (CheckMultiInput(dataGridView1.Rows[rowIndex].Cells[AudioFile.Index].Value.ToString(), rowIndex) < 0)	//Don't want to subtract progressbar twice!
                     {
-                        if (!String.IsNullOrEmpty(_AudFiles[idx].Path))
-                        {
-                            // The old file's size is released only if no other row still uses it,
-                            // which keeps the flash total counting each file once.
-                            if (CheckMultiInput(_AudFiles[idx].Path, rowIndex) < 0)	//Don't want to subtract progressbar twice!
-                            {
-                                _MainForm.ProgressBarDecrease(GetFileSize(_AudFiles[idx].Path));
-                            } 
-                        }
-                     }
+                        _MainForm.ProgressBarDecrease(GetFileSize(dataGridView1.Rows[rowIndex].Cells[AudioFile.Index].Value.ToString()));
+                    } 
                  }
 
-                // idx is used here without the length check above, so the combination must be
-                // within _AudFiles. int.Parse throws on non-digit input.
-                _AudFiles[idx].Path = new_file;
+                // An input that is no digit or outside _AudFiles is marked as an error in its row
+                // and stores no path; EndValidateGrid takes the path from the grid once it is valid.
+                if (int.TryParse(dataGridView1.Rows[rowIndex].Cells[BinaryInput.Index].Value.ToString(), out idx) && (idx >= 0) && (idx < _AudFiles.Length))
+                    _AudFiles[idx].Path = new_file;
             }
         }
 
@@ -231,7 +227,7 @@ namespace AudioKonfigTool2
 
             try
             {
-                FileStream fs = new FileStream(fileName, FileMode.Open);
+                FileStream fs = new FileStream(fileName, FileMode.Open, FileAccess.Read);
                 using (fs)
                 {
                     fs.Read(buffer, 0, 10);
@@ -295,7 +291,7 @@ namespace AudioKonfigTool2
 
             try
             {
-                FileStream fs = new FileStream(fileName, FileMode.Open);
+                FileStream fs = new FileStream(fileName, FileMode.Open, FileAccess.Read);
 
                 using (fs)
                 {
@@ -373,7 +369,9 @@ namespace AudioKonfigTool2
 
                         // This must run before RemoveAt, since removing the row shifts the indexes
                         // that CheckMultiInput compares against.
-                        if (CheckMultiInput(dataGridView1.Rows[e.RowIndex].Cells[AudioFile.Index].Value.ToString(), e.RowIndex) < 0)
+                        // A file gone from disk has no size to release.
+                        if (File.Exists(dataGridView1.Rows[e.RowIndex].Cells[AudioFile.Index].Value.ToString()) &&
+                            (CheckMultiInput(dataGridView1.Rows[e.RowIndex].Cells[AudioFile.Index].Value.ToString(), e.RowIndex) < 0))
                         {
                             _MainForm.ProgressBarDecrease(GetFileSize(dataGridView1.Rows[e.RowIndex].Cells[AudioFile.Index].Value.ToString()));    
                         }
@@ -529,7 +527,9 @@ namespace AudioKonfigTool2
                                     {
                                         if (dataGridView1.Rows[j].Cells[BinaryInput.Index].Value != null)
                                         {
-                                            if (dataGridView1.Rows[i].Cells[BinaryInput.Index].Value.ToString() == dataGridView1.Rows[j].Cells[BinaryInput.Index].Value.ToString())
+                                            // Only a pair that includes this row makes it a duplicate.
+                                            if (((i == rowIdx) || (j == rowIdx)) &&
+                                                (dataGridView1.Rows[i].Cells[BinaryInput.Index].Value.ToString() == dataGridView1.Rows[j].Cells[BinaryInput.Index].Value.ToString()))
                                             {
                                                 Duplicate_Found = true;
                                             }
@@ -760,7 +760,7 @@ namespace AudioKonfigTool2
 
             size = (int) new FileInfo(path).Length;
 
-            using(FileStream fs = new FileStream(path, FileMode.Open))
+            using(FileStream fs = new FileStream(path, FileMode.Open, FileAccess.Read))
             {
                 fs.Read(buffer, 0, 10);
                 if (buffer[0] == 0x49 && buffer[1] == 0x44 && buffer[2] == 0x33)       //an ID3 header might follow, get its size if present
