@@ -28,5 +28,29 @@ namespace AudioConfigTool.Tests
                 Assert.Equal("b.wav", list.Items[1].SubItems[1].Text);
             }
         }
+
+        /// <summary>The main window reuses both dialogs: the user's close only hides one, but
+        /// application exit and shutdown must not be held up by it.</summary>
+        [Theory]
+        [InlineData("DialogPlaylist")]
+        [InlineData("DialogAbout")]
+        public void ClosedDialogIsHiddenAndLetsTheApplicationExit(string name)
+        {
+            using (var dialog = (Form)Activator.CreateInstance(typeof(MEMFile).Assembly.GetType("KonfigWerkzeug." + name), true))
+            {
+                dialog.Show();
+                dialog.Close();
+                Assert.False(dialog.Visible);
+                Assert.False(dialog.IsDisposed);
+
+                MethodInfo closing = dialog.GetType().GetMethod(name + "_FormClosing", BindingFlags.NonPublic | BindingFlags.Instance);
+                foreach (CloseReason reason in new[] { CloseReason.ApplicationExitCall, CloseReason.WindowsShutDown })
+                {
+                    var e = new FormClosingEventArgs(reason, false);
+                    closing.Invoke(dialog, new object[] { dialog, e });
+                    Assert.False(e.Cancel);
+                }
+            }
+        }
     }
 }

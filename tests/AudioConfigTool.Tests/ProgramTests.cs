@@ -44,5 +44,16 @@ namespace AudioConfigTool.Tests
             Assert.Equal("x.mem", arguments["memfile"]);
             Assert.Null(arguments["firmware"]);
         }
+
+        [Theory]
+        [InlineData("C:\\a.mem")]
+        [InlineData("C:\\a.mem:COM3")]
+        public void CmdArgumentsTakeASeparateValueWithAColon(string value)
+        {
+            CMDArguments arguments = new CMDArguments(new[] { "-memfile", value, "-infomem" });
+            Assert.Equal(value, arguments["memfile"]);
+            Assert.Equal("true", arguments["infomem"]);
+            Assert.Equal(2, arguments.Parameters.Count);
+        }
     }
 }

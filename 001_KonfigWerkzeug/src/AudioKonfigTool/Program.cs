@@ -31,6 +31,7 @@ namespace AudioKonfigTool
             catch (ArgumentException)
             {
                 Messages.ErrorDialog(Messages.ConsoleWrongCmdArgs);
+                return intreturn;
             }
             // With no parameters the window opens. Any parameter selects console mode.
             if (arguments.Parameters.Count == 0)

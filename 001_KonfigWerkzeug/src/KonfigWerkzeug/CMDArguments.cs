@@ -17,10 +17,10 @@ namespace KonfigWerkzeug
 		public CMDArguments(string[] Args)
 		{
 			Parameters = new StringDictionary();
-			// The split limit of three keeps any later '=' or ':' inside the value, so
-			// /param3:"Test-:-work" gives the name param3 and the value Test-:-work. A leading
-			// prefix leaves an empty first part, which is why a bare switch gives two parts.
-			Regex _Spliter = new Regex(@"^-{1,2}|^/|=|:",RegexOptions.IgnoreCase|RegexOptions.Compiled);
+			// Only the first '=' or ':' after a switch prefix splits, so /param3:"Test-:-work" gives the
+			// name param3 and the value Test-:-work, and a separate value such as C:\a.mem stays whole. A
+			// leading prefix leaves an empty first part, which is why a bare switch gives two parts.
+			Regex _Spliter = new Regex(@"^-{1,2}|^/|(?<=^(?:-{1,2}|/)[^=:]*)[=:]",RegexOptions.IgnoreCase|RegexOptions.Compiled);
 
 			Regex _Remover = new Regex(@"^['""]?(.*?)['""]?$",RegexOptions.IgnoreCase|RegexOptions.Compiled);
 

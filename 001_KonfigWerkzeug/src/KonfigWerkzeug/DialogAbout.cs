@@ -72,11 +72,11 @@ internal partial class DialogAbout : Form {
     }
 
     /// <summary>
-    /// Closing is cancelled and the form only hidden, so the same instance can be shown again; a
-    /// disposed form would throw when shown.
+    /// Closing by the user is cancelled and the form only hidden, so the same instance can be shown
+    /// again; a disposed form would throw when shown. Application exit and shutdown close it.
     /// </summary>
     private void DialogAbout_FormClosing(object sender, FormClosingEventArgs e) {
-        e.Cancel = true;
+        e.Cancel = e.CloseReason == CloseReason.UserClosing;
         Hide();
     }
 

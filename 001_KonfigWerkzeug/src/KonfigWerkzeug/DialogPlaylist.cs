@@ -60,6 +60,7 @@ internal partial class DialogPlaylist : Form {
             GUI.F_GUI.savePathDir();
         }
 
+        openFileDialog.Dispose();
     }
 
     private void BTN_Delete_Click(object sender, EventArgs e) {
@@ -192,8 +193,9 @@ internal partial class DialogPlaylist : Form {
             }
         }
 
-        // Closing through the frame also discards edits and keeps the form for reuse.
-        e.Cancel = true;
+        // Closing through the frame also discards edits and keeps the form for reuse; application
+        // exit and shutdown close it.
+        e.Cancel = e.CloseReason == CloseReason.UserClosing;
         Hide();
     }
 

@@ -15,7 +15,8 @@ namespace KonfigWerkzeug
         /// <param name="IsConsole">Output to the console or to the message box.</param>
         /// <param name="Text">The text to output.</param>
         /// <param name="MessageBox"> Yes/No for YesNo and ok for Error or Info. </param>
-        public static void Output(bool IsConsole, string Text, string MessageBox)
+        /// <returns>The result of the dialog, None without one.</returns>
+        public static DialogResult Output(bool IsConsole, string Text, string MessageBox)
         {
             // Console mode writes only the text; no status box update and no dialog.
             if (IsConsole == true)
@@ -26,12 +27,13 @@ namespace KonfigWerkzeug
                 Messages.AccessForm(new object[] { "UpdateStatusBox", Text });
                 // Mesage
                 if (MessageBox.Equals("Error"))
-                    ErrorDialog(Text);
+                    return ErrorDialog(Text);
                 else if (MessageBox.Equals("YesNo")) 
-                    YesNoDialog(Text);
+                    return YesNoDialog(Text);
                 else if (MessageBox.Equals("Info"))
-                    InfoDialog(Text);
+                    return InfoDialog(Text);
             }
+            return DialogResult.None;
         }
 
         /// <summary>
