@@ -121,6 +121,8 @@ namespace AudioConfigTool.Tests
         [InlineData("-memfile:voice.txt", "Valid files for this process: .mem", "MEMFILE = mem file not valid")]
         [InlineData("-firmware:fw.txt", "Valid files for this process: .hex/.bin", "FLASH = Hex file not valid")]
         [InlineData("-firmware:missing.hex:com3", "missing.hex", "FLASH = ERROR. Hex file not found")]
+        [InlineData("-memfile:combined.txt", "Valid files for this process: .mem", "MEMFILE = mem file not valid")]
+        [InlineData("-firmware:common.txt", "Valid files for this process: .hex/.bin", "FLASH = Hex file not valid")]
         public void WrongOrMissingFileIsReported(string command, string message, string expected)
         {
             Assert.Equal(1, Run(out string output, out string returned, command));

@@ -75,8 +75,9 @@ namespace AudioKonfigTool
                     string memPath = arguments["memfile"];
                     // The port is taken from the last colon-separated part, because the path
                     // itself may contain a drive colon. For "C:\fw\a.mem:COM3" the parts are "C",
-                    // "\fw\a.mem" and "COM3", so the port is "com3".
-                    if (memfileParts[memfileParts.Length - 1].ToLower().StartsWith("com"))
+                    // "\fw\a.mem" and "COM3", so the port is "com3". A lone part is the path,
+                    // even one such as "combined.mem".
+                    if (memfileParts.Length > 1 && memfileParts[memfileParts.Length - 1].ToLower().StartsWith("com"))
                     {
                         string memPort = memfileParts[memfileParts.Length - 1].ToLower();
                         // This strips the port and its colon: 16 characters minus (4 + 1) leaves
@@ -93,7 +94,7 @@ namespace AudioKonfigTool
                 {
                     string[] firmwareParts = arguments["firmware"].Split(new char[] { ':' });
                     string firmwarePath = arguments["firmware"];
-                    if (firmwareParts[firmwareParts.Length - 1].ToLower().StartsWith("com"))
+                    if (firmwareParts.Length > 1 && firmwareParts[firmwareParts.Length - 1].ToLower().StartsWith("com"))
                     {
                         string firmwarePort = firmwareParts[firmwareParts.Length - 1].ToLower();
                         firmwarePath = firmwarePath.Substring(0, firmwarePath.Length - (firmwarePort.Length + 1));

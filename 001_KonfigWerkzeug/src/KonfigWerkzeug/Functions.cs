@@ -175,7 +175,8 @@ namespace KonfigWerkzeug
 
             // Status is read from the message text: any message containing "completed" sets the
             // adapter's port to tempComPort and restarts monitoring, and any containing "fail"
-            // marks the device as disconnected. These GUI updates run in console mode too.
+            // marks the device as disconnected and restarts monitoring, which finds the device
+            // again. These GUI updates run in console mode too.
             if (sa.Message().ToLower().Contains("completed"))
             {
                 GUI.F_GUI.LBL_Pct.Text = string.Empty;
@@ -189,6 +190,7 @@ namespace KonfigWerkzeug
                 GUI.F_GUI.TSL_Left.Text = "Disconnected";
                 GUI.F_GUI.TSL_Left.ForeColor = Color.Red;
                 GUI.F_GUI.LBL_Pct.Text = string.Empty;
+                Usb.ThreadStart();
             }
         }
 
