@@ -147,5 +147,18 @@ namespace AudioConfigTool.Tests
             Assert.Equal(new byte[] { 1, 0, 0, 0, 0x0A, 0x1F, 1, 0, 1, 0, 0x02, 0x00, 12, 0, 0, 0, 0xB3, 0x04 },
                 Enumerable.Range(0, 3).SelectMany(m => image.Skip(16 + 12 + 8 * m).Take(6)));
         }
+
+        [Theory]
+        [InlineData("2,1,0", 2)]    // no "0x" command token
+        [InlineData("3", 3)]        // no comma: only the macro number
+        public void VoiceMacroLineWithoutCommaOrCommandTokenGetsCommandAndDataZero(string line, byte number)
+        {
+            Wav("prompt.wav", 100, 3);
+
+            byte[] image = Create(new string[,] { { dir + "/", "prompt.wav" } }, new string[0], new[] { line, "4,0x05,0x06" });
+
+            Assert.Equal(new byte[] { number, 0, 0, 0, 0, 0, 4, 0, 0, 0, 0x05, 0x06 },
+                Enumerable.Range(0, 2).SelectMany(m => image.Skip(16 + 12 + 8 * m).Take(6)));
+        }
     }
 }

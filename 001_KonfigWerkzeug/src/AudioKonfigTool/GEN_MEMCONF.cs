@@ -23,13 +23,12 @@ namespace AudioKonfigTool
        
 
         /// <summary>
-        /// Asks for the mem file name if none is given and returns the dialog's file name
+        /// Asks for the mem file name if none is given and returns the given or chosen name
         /// </summary>
         public string Save_Data(string _memFileName)
         {
 
-            // Only an empty string opens the dialog. A null argument skips the dialog and returns
-            // whatever name the dialog still holds from an earlier call.
+            // Only an empty string opens the dialog; any other argument is returned as it is.
             if (_memFileName == "")
             {
                 saveFileDialog1.Filter = "mem files (*.mem)|*.mem";
@@ -38,12 +37,12 @@ namespace AudioKonfigTool
                 // Clearing the name first makes a cancelled dialog return "" and not a stale name.
                 saveFileDialog1.FileName = "";
                 saveFileDialog1.ShowDialog();
+                _memFileName = saveFileDialog1.FileName;
             }
 
 
-             // The parameter shadows the _memFileName field. The field is never set, and the
-             // argument itself is never returned.
-             return saveFileDialog1.FileName;
+             // The parameter shadows the _memFileName field, which is never set.
+             return _memFileName;
 
             
         }

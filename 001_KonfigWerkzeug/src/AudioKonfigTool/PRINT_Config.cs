@@ -391,8 +391,8 @@ namespace AudioKonfigTool
 
                          
                              // Once y is past 1000 the page ends and printing continues on page 2
-                             // from the current i.
-                             if (y_pos_playlist > 1000)
+                             // from the current i, if any slot is left.
+                             if (y_pos_playlist > 1000 && i < 64)
                              {
                                  e.HasMorePages = true;
                                  page_cnt = 1;
@@ -410,6 +410,10 @@ namespace AudioKonfigTool
                          // The frame height follows the last row: the rows start at y=460 and the
                          // frame at 480.
                          g.DrawRectangle(blackPen, 50, 480, 650, y_pos_playlist-440);
+                         titleFont.Dispose();
+                         txtFont.Dispose();
+                         blackPen.Dispose();
+                         prnt_logo.Dispose();
                          return;
                      }
                 // Page 2 lists everything left, with no further page break.
@@ -468,6 +472,8 @@ namespace AudioKonfigTool
                
                  titleFont.Dispose();
                  txtFont.Dispose();
+                 blackPen.Dispose();
+                 prnt_logo.Dispose();
                 
         }
 

@@ -126,7 +126,7 @@ namespace AudioKonfigTool
         /// <summary>
         /// Clicking a row header deletes that row, except row 0, which this handler never removes.
         /// A removed row drops out of what EndValidateGrid writes, and the main form's elements are
-        /// enabled again.
+        /// enabled again unless a row left in the grid still shows an input or file error.
         /// </summary>
         private void dataGridView1_RowHeaderMouseClick(object sender, DataGridViewCellMouseEventArgs e)
         {
@@ -136,7 +136,11 @@ namespace AudioKonfigTool
                 {
                     dataGridView1.Rows.RemoveAt(e.RowIndex);
 
-                    _MainForm.SetElements_Active();
+                    bool _RowError = false;
+                    foreach (DataGridViewRow Row in dataGridView1.Rows)
+                        _RowError |= Row.Cells[0].ErrorText != "" || Row.Cells[1].ErrorText != "";
+                    if (!_RowError)
+                        _MainForm.SetElements_Active();
                     _MainForm.saveItemsEn(true);
                 }
                 catch (Exception)

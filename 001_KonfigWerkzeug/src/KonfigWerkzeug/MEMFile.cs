@@ -176,8 +176,8 @@ namespace KonfigWerkzeug
                 // Read line
                 string OneLine = VoiceMacroList[i];
                 // Macro lines start with a decimal macro number before the first comma; a line
-                // with no comma makes Substring throw.
-                string subString = OneLine.Substring(OneLine.IndexOf(","));
+                // with no comma is only the macro number and has no command.
+                string subString = OneLine.Contains(",") ? OneLine.Substring(OneLine.IndexOf(",")) : "";
 
                 KeyMacros[i].Num = Convert.ToInt32(GetDec(OneLine, (Math.Abs(subString.Length - OneLine.Length))));
                 // Lines are grouped by macro number; the command counter restarts at 0 whenever
@@ -192,8 +192,8 @@ namespace KonfigWerkzeug
                 KeyMacros[i].NumCmd = VoiceIgnoredLines++;
                 OneLine = subString;
                 // The first "0x" token is the command byte; exactly two hex digits are read after
-                // it.
-                subString = OneLine.Substring(OneLine.IndexOf("0x"));
+                // it. A line without one keeps command and data 0.
+                subString = OneLine.Contains("0x") ? OneLine.Substring(OneLine.IndexOf("0x")) : null;
                 if (subString != null)
                 {
                     KeyMacros[i].Cmd = Convert.ToByte(GetHex(subString.Substring(2), 2));

@@ -52,12 +52,13 @@ namespace KonfigWerkzeug
             // On any failure the struct goes back with its arrays null and the numbers zero.
             // Values parsed before the failure are kept.
             ProjectValues PV = new ProjectValues();
+            StreamReader sr = null;
             
             if (File.Exists(ProjectFile))
             {
                 try
                 {
-                    StreamReader sr = new StreamReader(ProjectFile, System.Text.Encoding.Default);
+                    sr = new StreamReader(ProjectFile, System.Text.Encoding.Default);
                     ArrayList WavFileListHelper1 = new ArrayList();
                     ArrayList WavFileListHelper2 = new ArrayList();
                     ArrayList RMListHelper = new ArrayList();
@@ -145,6 +146,8 @@ namespace KonfigWerkzeug
                 }
                 catch
                 {
+                    if (sr != null)
+                        sr.Close();
                     Messages.ErrorDialog(Messages.FileIsCorrupt(ProjectFile));
                 }
             }
