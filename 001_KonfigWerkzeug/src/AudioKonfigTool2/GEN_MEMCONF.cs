@@ -14,9 +14,9 @@ namespace AudioKonfigTool2
         }
 
         /// <summary>
-        /// The dialog is shown only when the argument is empty. Otherwise the result is the last
-        /// name the dialog held, not the argument, and it is an empty string if the dialog was
-        /// never confirmed.
+        /// The dialog is shown only when the argument is empty, and the result is the name chosen
+        /// there, an empty string if the dialog was not confirmed. Any other argument is returned
+        /// as it is.
         /// </summary>
         public string Save_Data(string _memFileName)
         {
@@ -27,8 +27,9 @@ namespace AudioKonfigTool2
                 saveFileDialog1.RestoreDirectory = true;
                 saveFileDialog1.FileName = "";
                 saveFileDialog1.ShowDialog();
+                _memFileName = saveFileDialog1.FileName;
             }
-            return saveFileDialog1.FileName;
+            return _memFileName;
         }
     }
 }
