@@ -54,7 +54,7 @@ internal partial class DialogPlaylist : Form {
             //BTN_Save
             //
             this.BTN_Save.Anchor = (AnchorStyles)((AnchorStyles.Bottom | AnchorStyles.Right));
-            this.BTN_Save.DialogResult = DialogResult.Cancel;
+            this.BTN_Save.DialogResult = DialogResult.OK;
             this.BTN_Save.Location = new System.Drawing.Point(336, 425);
             this.BTN_Save.Name = "BTN_Save";
             this.BTN_Save.Size = new System.Drawing.Size(100, 25);
@@ -119,7 +119,7 @@ internal partial class DialogPlaylist : Form {
             this.BTN_Down.Anchor =  (AnchorStyles)((AnchorStyles.Bottom | AnchorStyles.Right));
             this.BTN_Down.BackColor = System.Drawing.SystemColors.Control;
             this.BTN_Down.Image = AudioConfigTool.Properties.Resources.down;
-            this.BTN_Down.DialogResult = DialogResult.Cancel;
+            this.BTN_Down.DialogResult = DialogResult.None;
             this.BTN_Down.Margin = new Padding(0);
             this.BTN_Down.Location = new System.Drawing.Point(444, 363);
             this.BTN_Down.Name = "BTN_Down";
@@ -134,7 +134,7 @@ internal partial class DialogPlaylist : Form {
             this.BTN_Up.BackColor = System.Drawing.SystemColors.Control;
             this.BTN_Up.Image = AudioConfigTool.Properties.Resources.up;
             this.BTN_Up.BackgroundImageLayout = System.Windows.Forms.ImageLayout.Center;
-            this.BTN_Up.DialogResult = DialogResult.Cancel;
+            this.BTN_Up.DialogResult = DialogResult.None;
             this.BTN_Up.Margin = new System.Windows.Forms.Padding(0);
             this.BTN_Up.Location = new System.Drawing.Point(444, 10);
             this.BTN_Up.Name = "BTN_Up";
