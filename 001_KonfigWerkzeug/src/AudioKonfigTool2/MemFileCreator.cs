@@ -253,11 +253,9 @@ namespace AudioKonfigTool2
             // Only the text after the last dot is checked, in any case, as the playlist accepts it.
             switch (substr.Last().ToLower())
             {
-                case "MP3":
                 case "mp3":
                     return (byte)Configs.AudioType.MP3;
 
-                case "WAV":
                 case "wav":
                     return (byte)Configs.AudioType.WAV;
 
