@@ -159,7 +159,7 @@ namespace AudioKonfigTool
                     }
                     // A first byte of 0x13 is treated as a failed connection, and the exit code
                     // stays 1.
-                    if (memFileInfo[0] == 0x13)
+                    if (memFileInfo[0] == DFU_ReplyCodes.ERR)
                     {
                         Console.Write(Messages.NewLine + "Can not connect to the programming adapter."+ Messages.NewLine);
                         RWFile.WriteReturnFile(System.DateTime.Now.ToString() + "\tINFOMEM = ERROR. Connection problem" + Messages.NewLine);
@@ -214,7 +214,7 @@ namespace AudioKonfigTool
                     // version message.
                     if (settings.Length < DFU_ReplyCodes.DFU_Settings)
                     {
-                        if (settings[0] == 0x13)
+                        if (settings[0] == DFU_ReplyCodes.ERR)
                         {
                             Console.Write(Messages.NewLine + "Can not connect to the programming adapter." + Messages.NewLine);
                         }
@@ -228,7 +228,7 @@ namespace AudioKonfigTool
                     byte versionByte = settings[6];
                     // The high nibble is the major number and the low nibble the minor, so 0x23
                     // gives "2.3" and 0x1A gives "1.10".
-                    string firmwareVersion = ((int)(versionByte >> 4)).ToString() + "." + ((int)(versionByte & 15)).ToString();
+                    string firmwareVersion = (versionByte >> 4).ToString() + "." + (versionByte & 15).ToString();
                     if (firmwareVersion != "")
                     {
                         intreturn = 0;

@@ -116,8 +116,7 @@ namespace KonfigWerkzeug
             
             }
 
-            // The two int.Parse calls only yield the constants 38400 and 10000.
-            FlashFirmware firm = new FlashFirmware(flashFile, tempComPort, int.Parse("38400"), int.Parse("10000"), 1152000);
+            FlashFirmware firm = new FlashFirmware(flashFile, tempComPort, int.Parse(Constants.PARAM_FLASHBAUD), int.Parse(Constants.PARAM_OSCILLATOR), Constants.ComportBitRate);
             firm.FlashStatusChanged += new FlashFirmware.StatusChangingHandler(firm_FlashStatusChanged);
             firm.PercentageChanged += new FlashFirmware.PercentageChangingHandler(firm_PercentageChanged);
             // If the first attempt throws, the port is opened once and released again, and the
@@ -337,8 +336,7 @@ namespace KonfigWerkzeug
 
             disp.display_status(Messages.InsertNewLine);
 
-            ISPWrapper Inspect = null;
-            Inspect = new ISPWrapper();
+            ISPWrapper ispWrapper = new ISPWrapper();
 
             /* -debug5 = output Debug information (4+1)
              * -control = Flags erase failures as errors (1)
@@ -346,7 +344,7 @@ namespace KonfigWerkzeug
              * 38400 = COM-Speed (default - lpcprog)
              * 10000 = OSCFreq (default - lpcprog)
              */
-            Inspect.SetArguments("-debug5 -control " + '"' + FlashFile + '"' + " " + DeviceComPort + " 38400 10000");
+            ispWrapper.SetArguments("-debug5 -control " + '"' + FlashFile + '"' + " " + DeviceComPort + " 38400 10000");
 
             if (!IsConsole) Application.DoEvents();
             AccessForm_EnableProgBar(true);
@@ -356,10 +354,10 @@ namespace KonfigWerkzeug
             // retried or reset.
             for (int flash = 0; flash < 2; flash++)
             {
-                isp = Inspect.Flash(IsConsole);
-                // Inspect.Flash may return before the external process exits. Polling here keeps
+                isp = ispWrapper.Flash(IsConsole);
+                // ispWrapper.Flash may return before the external process exits. Polling here keeps
                 // the port from being reused while lpcprog still holds it.
-                while (!Inspect.Process.HasExited)
+                while (!ispWrapper.Process.HasExited)
                 {
                     System.Threading.Thread.Sleep(3);
                 }
@@ -398,19 +396,19 @@ namespace KonfigWerkzeug
                         // Byte 6 of the settings reply holds the firmware version. Replies shorter
                         // than 7 bytes are reported as an unreadable version, and the method
                         // returns 1 without restoring the UI or resuming monitoring.
-                        if(fw_status.Length < 7)
+                        if(fw_status.Length < DFU_ReplyCodes.DFU_Settings)
                         {
                             Messages.Output(IsConsole, Messages.FWUpdatefailed, "");
 
                             RWFile.WriteReturnFile((System.DateTime.Now) + "\tFLASH = ERROR. Can not read FW version" + Messages.NewLine);
                             return 1;
                         }
-                        byte val_sd = fw_status[6];
+                        byte fwVersion = fw_status[6];
                         // The high nibble is the major and the low nibble the minor part of the
                         // firmware version; for example, 0x23 becomes "2.3".
-                        int sd_count = val_sd >> 4;
+                        int fwMajor = fwVersion >> 4;
                         object FW;
-                        FW = sd_count + "." + (val_sd & 0x0F);
+                        FW = fwMajor + "." + (fwVersion & 0x0F);
                         Messages.Output(IsConsole,  Messages.FWUpdateSuccess, "");
                         returnValue = 0;
                         #region RWData
@@ -547,10 +545,10 @@ namespace KonfigWerkzeug
             byte erase = Usb.eraseProgrammadapter();
             // 0x18 is erase success and 0x14 means the adapter did not answer. Any other value is
             // an erase failure.
-            if (erase != 0x18)//0x18 = erase ok; 
+            if (erase != Constants.ERASE_FLASH_OK)
             {
 
-                if (erase == 0x14)
+                if (erase == DFU_ReplyCodes.UNKNOWN)
                 {
                     Messages.Output(IsConsole, Messages.CantConnectToPa, "Error");
                     if (IsConsole)
@@ -583,15 +581,14 @@ namespace KonfigWerkzeug
 
             #region Map file to array
             Messages.Output(IsConsole, Messages.Downloading, "");
-            byte[] Data = null;
-            Data = Usb.fileToByteArray(MemFile);
+            byte[] Data = Usb.fileToByteArray(MemFile);
             #endregion /* Map file to array */
 
             #region send mem file to PA and check if everything was transferred correctly
             AccessForm_EnableProgBar(true);
             // The mem file is sent in blocks of 4096 bytes. The file name without its extension
             // goes along with the data.
-            bool result = Usb.sendMemFile(4096, Data, Path.GetFileNameWithoutExtension(MemFile));
+            bool result = Usb.sendMemFile(Constants.PARAM_MEMFRAMESIZE, Data, Path.GetFileNameWithoutExtension(MemFile));
             #endregion /* send mem file to PA and check if everything was transferred correctly */
 
             #region /* Command Center Output*/
@@ -710,26 +707,26 @@ namespace KonfigWerkzeug
             }
 
             #region /* Command Center Output*/
-            if (Value == 0x40)
+            if (Value == Constants.MEM_PROG_OK)
             {
                 Messages.Output(IsConsole, Messages.ProgrammingSuccess, "");
                 if (IsConsole)
                     RWFile.WriteReturnFile((System.DateTime.Now) + "\tVOICECORDER = OK." + Messages.NewLine);
                 returnValue = 0;
             }
-            else if (Value == 0x42)
+            else if (Value == Constants.MEM_PROG_TRANS_ERR)
             {
                 Messages.Output(IsConsole, Messages.ProgrammingFailedNotConn, "Error");
                 if (IsConsole)
                     RWFile.WriteReturnFile((System.DateTime.Now) + "\tVOICECORDER = ERROR. Connection problem (VC)" + Messages.NewLine);
             }
-            else if (Value == 0x41)
+            else if (Value == Constants.MEM_PROG_ERR)
             {
                 Messages.Output(IsConsole, Messages.ProgrammingFailedError, "Error");
                 if (IsConsole)
                     RWFile.WriteReturnFile((System.DateTime.Now) + "\tVOICECORDER = ERROR. Programming error" + Messages.NewLine);
             }
-            else if (Value == 0x14)
+            else if (Value == DFU_ReplyCodes.ERR_Timeout)
             {
                 Messages.Output(IsConsole, Messages.ProgrammingFailedConnError, "Error");
                 if (IsConsole)
@@ -802,7 +799,7 @@ namespace KonfigWerkzeug
             // 0x14 in the first byte is the same adapter-not-reachable code that
             // eraseProgrammadapter and programVoiceCorder return. The rest of the buffer is not
             // decoded in that case.
-            if (data[0] == 0x14)
+            if (data[0] == DFU_ReplyCodes.ERR_Timeout)
             {
                 Messages.Output(IsConsole, Messages.CantConnectToPa, "Error");
                 if (IsConsole)

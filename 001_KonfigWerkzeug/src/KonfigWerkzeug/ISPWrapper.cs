@@ -68,7 +68,7 @@ namespace KonfigWerkzeug
             int attempts = 0;
 
             int k = this.FL_attemps;
-            Boolean reconnect = false;
+            Boolean progressStarted = false;
             
             
             do
@@ -105,7 +105,7 @@ namespace KonfigWerkzeug
                 //Read Output of LPCProg
                 while (!FlashProcess.HasExited || !FlashProcess.StandardOutput.EndOfStream)
                 {
-                    if (!reconnect)
+                    if (!progressStarted)
                     {
                         // k counts reads across all retries of this call and is not reset per
                         // attempt, so retries share one budget of FL_attemps reads.
@@ -241,7 +241,7 @@ namespace KonfigWerkzeug
                         {
                             // Once the first progress line arrives the idle countdown stops for
                             // good, so a long flash is never killed by the read limit.
-                            reconnect = true;
+                            progressStarted = true;
                             // Progress is scaled so that img_size/45 "Line" outputs reach 100 %,
                             // e.g. img_size 4500 gives 1 % per 1 line and 100 % after 100 lines.
                             // The post-increment means the first line reports 0. img_size stays 0

@@ -106,10 +106,10 @@ namespace KonfigWerkzeug
             if (SerialPortManager.comPortExists)
             {
                 //set COM Parameters for DFU-Bootloader
-                UserPort.SelectedPort.PortName = "COM1";
+                UserPort.SelectedPort.PortName = Constants.comportname;
                 //modified from 921600 Baud for usb 1.1
-                UserPort.SelectedPort.BaudRate = 1152000;
-                UserPort.SelectedPort.Handshake = System.IO.Ports.Handshake.None;
+                UserPort.SelectedPort.BaudRate = Constants.ComportBitRate;
+                UserPort.SelectedPort.Handshake = Constants.ComportHandshake;
             }
         }
         /// <summary>
@@ -498,7 +498,7 @@ namespace KonfigWerkzeug
         /// </summary>
         public string findDevicePort(string comPort)
         {
-            string microPortType;
+            string devicePort;
             // A one-byte device-info request. The reply tells the two modes apart: a
             // bootloaderMode code means standalone programming, and an Ack means a normally
             // connected device.
@@ -524,18 +524,18 @@ namespace KonfigWerkzeug
                             {
                                 System.Threading.Thread.Sleep(200);
                                 //check for bootloader mode
-                                if (UserPort.receiveSyncSeq((byte)DFU_ReplyCodes.bootloaderMode, timeout, false))
+                                if (UserPort.receiveSyncSeq(DFU_ReplyCodes.bootloaderMode, timeout, false))
                                 {
                                     flag_prog_status = true;
                                     disp.display_status(Messages.ProgrammingStandalone);
                                     //disable the gui
                                     if (AccessForm != null) AccessForm(new object[] { "DisableGUI", true });
-                                    UserPort.receiveSyncSeq((byte)DFU_ReplyCodes.Ack, timeout, true);
-                                    microPortType = port;
-                                    return (microPortType);
+                                    UserPort.receiveSyncSeq(DFU_ReplyCodes.Ack, timeout, true);
+                                    devicePort = port;
+                                    return (devicePort);
                                 }
                                 // look for  ACK code if no bootloader mode
-                                if (UserPort.receiveSyncSeq((byte)DFU_ReplyCodes.Ack, timeout, true))
+                                if (UserPort.receiveSyncSeq(DFU_ReplyCodes.Ack, timeout, true))
                                 {
                                     // An Ack after an earlier bootloader reply means standalone
                                     // programming has ended, so the GUI is enabled again.
@@ -546,8 +546,8 @@ namespace KonfigWerkzeug
                                         //enable the gui
                                         if (AccessForm != null) AccessForm(new object[] { "DisableGUI", false });
                                     }
-                                    microPortType = port;
-                                    return (microPortType);
+                                    devicePort = port;
+                                    return (devicePort);
                                 }
                             }
                         }
@@ -564,7 +564,7 @@ namespace KonfigWerkzeug
                             if (UserPort.writeBytes2ComPort(cmdRdDeviceId, 1))
                             {                             
                                 System.Threading.Thread.Sleep(200);
-                                if (UserPort.receiveSyncSeq((byte)DFU_ReplyCodes.bootloaderMode, timeout, false))
+                                if (UserPort.receiveSyncSeq(DFU_ReplyCodes.bootloaderMode, timeout, false))
                                 {
                                     flag_prog_status = true;
                                     // flag_prog stops the GUI being disabled and the message being
@@ -579,12 +579,12 @@ namespace KonfigWerkzeug
                                     }
                                     // Here the trailing Ack is only awaited for 10, unlike the
                                     // scan path, which uses the full timeout.
-                                    UserPort.receiveSyncSeq((byte)DFU_ReplyCodes.Ack, 10, true);
-                                    microPortType = comPort;
-                                    return (microPortType);
+                                    UserPort.receiveSyncSeq(DFU_ReplyCodes.Ack, 10, true);
+                                    devicePort = comPort;
+                                    return (devicePort);
                                 }
 
-                                if (UserPort.receiveSyncSeq((byte)DFU_ReplyCodes.Ack, timeout, true))
+                                if (UserPort.receiveSyncSeq(DFU_ReplyCodes.Ack, timeout, true))
                                 {
                                     if (flag_prog_status)
                                     {
@@ -594,23 +594,23 @@ namespace KonfigWerkzeug
                                         disp.display_status(Messages.ProgrammingStandaloneEnd);
                                         flag_prog = false;
                                     }
-                                    microPortType = comPort;
-                                    return (microPortType);
+                                    devicePort = comPort;
+                                    return (devicePort);
                                 }                                
                             }
                         }
                     }
                 }
-                microPortType = Messages.MSG_Not_Conn;
+                devicePort = Messages.MSG_Not_Conn;
             }
             catch
             {
                 // Any failure while probing enables the GUI again, so the form does not stay
                 // locked after a standalone-programming notice.
                 if (AccessForm != null) AccessForm(new object[] { "DisableGUI", false });
-                microPortType = Messages.MSG_Not_Conn;
+                devicePort = Messages.MSG_Not_Conn;
             }
-            return (microPortType);
+            return (devicePort);
         }
 
         /// <summary>
@@ -678,8 +678,8 @@ namespace KonfigWerkzeug
             // The reply layout assumed here: bytes 2 to 5 hold the file size as a big-endian
             // number and bytes from 6 on hold the file name. Zero bytes in the name are skipped.
             string labelText = "";
-            int tempVal1, tempVal2;
-            byte[] rcvBuffer = new byte[26];
+            int fileSizeKb, spiClock;
+            byte[] rcvBuffer = new byte[DFU_ReplyCodes.DFU_MemInfo];
 
             try
             {
@@ -701,12 +701,12 @@ namespace KonfigWerkzeug
                 }
 
                 //get filesize
-                tempVal1 = (rcvBuffer[2] << 24) +
+                fileSizeKb = (rcvBuffer[2] << 24) +
                            (rcvBuffer[3] << 16) +
                            (rcvBuffer[4] << 8) +
                            (rcvBuffer[5]);
                 //convert to kb
-                tempVal1 /= 1024;
+                fileSizeKb /= 1024;
 
                 for (int i = 6; i < rcvBuffer.Length; i++)
                 {
@@ -721,7 +721,7 @@ namespace KonfigWerkzeug
                 if (rcvBuffer.Length >= DFU_ReplyCodes.DFU_Settings)
                 {
                     //get cs value
-                    tempVal2 = (rcvBuffer[2] << 24) +
+                    spiClock = (rcvBuffer[2] << 24) +
                                (rcvBuffer[3] << 16) +
                                (rcvBuffer[4] << 8) +
                                (rcvBuffer[5]);
@@ -738,13 +738,13 @@ namespace KonfigWerkzeug
                     }
                     // A size of 0 KB is taken to mean no file is stored, so any file name is
                     // dropped.
-                    if (tempVal1 == 0)
+                    if (fileSizeKb == 0)
                     {
                         labelText = "";
                     }
 
-                    AccessForm(new object[] { "UpdateProgrammInfo", labelText, tempVal1.ToString() + " KB", 
-                        tempVal2.ToString() + " Hz", rcvSettingsDacVersStrig });
+                    AccessForm(new object[] { "UpdateProgrammInfo", labelText, fileSizeKb.ToString() + " KB", 
+                        spiClock.ToString() + " Hz", rcvSettingsDacVersStrig });
                 }
                 else
                 {
@@ -762,8 +762,8 @@ namespace KonfigWerkzeug
             // The reply buffer is sized 26 bytes here. receiveSyncSeq may replace it through ref,
             // so callers only rely on the returned length.
             byte[] cmdRdMemFileInfo = new byte[1];
-            byte[] rcvMemFileInfo = new byte[26];
-            byte[] errorReturn = { (byte)DFU_ReplyCodes.ERR };
+            byte[] rcvMemFileInfo = new byte[DFU_ReplyCodes.DFU_MemInfo];
+            byte[] errorReturn = { DFU_ReplyCodes.ERR };
 
 
             //command to transfer mem file info
@@ -807,7 +807,7 @@ namespace KonfigWerkzeug
             // Errors all return the same one-byte ERR array. Callers tell success from failure by
             // checking the length against DFU_Settings.
             byte[] rcvSettings = new byte[DFU_ReplyCodes.DFU_Settings];
-            byte[] errorReturn = { (byte)DFU_ReplyCodes.ERR };
+            byte[] errorReturn = { DFU_ReplyCodes.ERR };
 
             //command to transfer the settings
             cmdRdSettings[0] = (byte)DFU_Cmd.DFU_RdSettings;
@@ -860,7 +860,7 @@ namespace KonfigWerkzeug
                 // SpiFreq is given in MHz. For example, "3" becomes 3000000, which is 0x002DC6C0
                 // in the four big-endian bytes below. Text that is not a number throws, and the
                 // method then returns false.
-                int tempVal = int.Parse(SpiFreq) * 1000000;
+                int spiFreqHz = int.Parse(SpiFreq) * 1000000;
                 //open the port
                 if (!openPort(UserPort.SelectedPort))
                 {
@@ -868,10 +868,10 @@ namespace KonfigWerkzeug
                 }
 
                 sendSettings[DFU_Index.DFU_Index_CmdNo] = (byte)DFU_Cmd.DFU_Settings;
-                sendSettings[DFU_Index.DFU_Index_SetSpiFreq + 0] = (byte)(tempVal >> 24);
-                sendSettings[DFU_Index.DFU_Index_SetSpiFreq + 1] = (byte)(tempVal >> 16);
-                sendSettings[DFU_Index.DFU_Index_SetSpiFreq + 2] = (byte)(tempVal >> 8);
-                sendSettings[DFU_Index.DFU_Index_SetSpiFreq + 3] = (byte)(tempVal);
+                sendSettings[DFU_Index.DFU_Index_SetSpiFreq + 0] = (byte)(spiFreqHz >> 24);
+                sendSettings[DFU_Index.DFU_Index_SetSpiFreq + 1] = (byte)(spiFreqHz >> 16);
+                sendSettings[DFU_Index.DFU_Index_SetSpiFreq + 2] = (byte)(spiFreqHz >> 8);
+                sendSettings[DFU_Index.DFU_Index_SetSpiFreq + 3] = (byte)(spiFreqHz);
 
                 sendSettings[DFU_Index.DFU_Index_SetRest + 0] = Testmode;
                 sendSettings[DFU_Index.DFU_Index_SetRest + 1] = Testduration;
@@ -883,7 +883,7 @@ namespace KonfigWerkzeug
                 if (UserPort.writeBytes2ComPort(sendSettings, DFU_ReplyCodes.DFU_Settings + 1))
                 {
                     System.Threading.Thread.Sleep(10);
-                    if (UserPort.receiveSyncSeq((byte)DFU_ReplyCodes.DONE, RcvSynTimeOut, true))
+                    if (UserPort.receiveSyncSeq(DFU_ReplyCodes.DONE, RcvSynTimeOut, true))
                     {
                         ret = true;
                         //set new com port 
@@ -914,16 +914,16 @@ namespace KonfigWerkzeug
         /// <returns>reply code of the device</returns>
         public byte eraseProgrammadapter()
         {
-            // 25 is this method's own code for "no reply or write failed". It is returned instead
-            // of a reply code from the device.
-            const byte eraseTimeout = 25;
-            byte ret = (byte)DFU_ReplyCodes.ERR;
+            // ERASE_FLASH_ERR is this method's own code for "no reply or write failed". It is
+            // returned instead of a reply code from the device.
+            const byte eraseTimeout = Constants.ERASE_FLASH_ERR;
+            byte ret = DFU_ReplyCodes.ERR;
             byte[] sendRemCmd = new byte[1];
             byte[] rcvBuffer = new byte[1];
 
             if (!openPort(UserPort.SelectedPort))
             {
-                return (byte)DFU_ReplyCodes.UNKNOWN;
+                return DFU_ReplyCodes.UNKNOWN;
             }
             sendRemCmd[0] = (byte)DFU_Cmd.DFU_Erase;
             disp.display_status("erase mode");
@@ -967,7 +967,7 @@ namespace KonfigWerkzeug
         {
             // Expects the port to be open already, because this method never calls openPort. It
             // closes the port when it finishes.
-            byte ret = (byte)DFU_ReplyCodes.ERR;
+            byte ret = DFU_ReplyCodes.ERR;
             byte[] sendRemCmd = new byte[1];
             byte[] rcvBuffer = new byte[2];
             bool succ_end = false;
@@ -995,7 +995,7 @@ namespace KonfigWerkzeug
                             // 0x25 reads "2.5". A longer clock version gives a longer time
                             // estimate and a longer per-read timeout. For example, 2.5 gives 40 s
                             // and a timeout of 2000 + 40 × 1000 = 42000 ms.
-                            if (ret == (byte)DFU_ReplyCodes.DFU_UserConfig)
+                            if (ret == DFU_ReplyCodes.DFU_UserConfig)
                             {
                                 string strTemp = (rcvBuffer[1] >> 4).ToString() + "." + (rcvBuffer[1] & 0xF).ToString();
 
@@ -1029,7 +1029,7 @@ namespace KonfigWerkzeug
                                 cnt = 0;
                                 // ret is reset so that the configuration reply is not mistaken for
                                 // a final result if the loop then times out.
-                                ret = (byte)DFU_ReplyCodes.ERR;
+                                ret = DFU_ReplyCodes.ERR;
                                 continue;
                             }
                             //check programming end
@@ -1037,9 +1037,9 @@ namespace KonfigWerkzeug
                             switch (ret)
                             {
                                 //programming end reply codes
-                                case 0x40:
-                                case 0x41:
-                                case 0x42:
+                                case Constants.MEM_PROG_OK:
+                                case Constants.MEM_PROG_ERR:
+                                case Constants.MEM_PROG_TRANS_ERR:
                                     succ_end = true;
                                     break;
                             }
@@ -1054,27 +1054,27 @@ namespace KonfigWerkzeug
                         // waited up to progrRcvTimeOut.
                         if (cnt >= (progrTimeEstimate/2))
                         {
-                            ret = (byte)DFU_ReplyCodes.ERR_Timeout;
+                            ret = DFU_ReplyCodes.ERR_Timeout;
                             break;
                         }                        
                     }
                 }
                 else
                 {
-                    ret = (byte)DFU_ReplyCodes.ERR_Timeout;
+                    ret = DFU_ReplyCodes.ERR_Timeout;
                 }
                 // A failure to close the port is reported as a timeout even when programming ended
                 // successfully.
                 if (!UserPort.CloseComPort(UserPort.SelectedPort))
                 {
-                    return (byte)DFU_ReplyCodes.ERR_Timeout;
+                    return DFU_ReplyCodes.ERR_Timeout;
                 }
             }
             catch (TimeoutException)
             {
                 UserPort.CloseComPort(UserPort.SelectedPort);
                 disp.display_status("clear");
-                return (byte)DFU_ReplyCodes.ERR_Timeout;
+                return DFU_ReplyCodes.ERR_Timeout;
             }
             disp.display_status("clear");
             return ret;
@@ -1088,8 +1088,8 @@ namespace KonfigWerkzeug
         /// <returns>return true or false</returns>
         public bool sendMemFile(short frameLength, byte[] arrayToSend, string memFileName)
         {
-            long maxBytes = 512;
-            int memFileLength;
+            long maxFrames = 512;
+            int frameCount;
             int remainBytes;
             int i;
             // Frame layout: command number, frame type (FIDX), frame number (2 bytes), a checksum,
@@ -1106,7 +1106,7 @@ namespace KonfigWerkzeug
             // For example, 1000 bytes in 256-byte frames gives 3 full frames and 232 bytes left
             // over, so 4 frames in all. The progress bar range is set before the leftover frame is
             // counted, so it runs from 0 to 2 here.
-            memFileLength = arrayToSend.Length / frameLength;
+            frameCount = arrayToSend.Length / frameLength;
             remainBytes = arrayToSend.Length % frameLength;
             //open the port
             if (!openPort(UserPort.SelectedPort))
@@ -1115,32 +1115,32 @@ namespace KonfigWerkzeug
             }
             if (GUI.F_GUI != null)
             {
-                AccessForm(new object[] { "UpdateProgressBarValues", 0, memFileLength - 1, 1 });
+                AccessForm(new object[] { "UpdateProgressBarValues", 0, frameCount - 1, 1 });
             }
             if (remainBytes > 0)
             {
-                memFileLength++;
+                frameCount++;
             }
 
             framePacket[DFU_Index.DFU_Index_CmdNo] = (byte)DFU_Cmd.DFU_MemFile;
 
-            for (i = 0; i < memFileLength; i++)
+            for (i = 0; i < frameCount; i++)
             {
                 //evaluate the frame transfer type of the packages
                 if (i == 0)
                 {
-                    framePacket[DFU_Index.FIDX] = (byte)DFU_ReplyCodes.DataFrameStart;
+                    framePacket[DFU_Index.FIDX] = DFU_ReplyCodes.DataFrameStart;
                 }
-                else if (i == memFileLength - 1)
+                else if (i == frameCount - 1)
                 {
-                    framePacket[DFU_Index.FIDX] = (byte)DFU_ReplyCodes.DataFrameStop;
+                    framePacket[DFU_Index.FIDX] = DFU_ReplyCodes.DataFrameStop;
                 }
                 else
                 {
-                    framePacket[DFU_Index.FIDX] = (byte)DFU_ReplyCodes.DataFrame;
+                    framePacket[DFU_Index.FIDX] = DFU_ReplyCodes.DataFrame;
                 }
                 //send framecount
-                if (i < maxBytes)
+                if (i < maxFrames)
                 {
                     framePacket[DFU_Index.DFU_Index_FrNo + 0] = (byte)((i >> 8) & 0xFF);
                     framePacket[DFU_Index.DFU_Index_FrNo + 1] = (byte)((i >> 0) & 0xFF);
@@ -1151,7 +1151,7 @@ namespace KonfigWerkzeug
                 }
 
                 //fill the max buffer 
-                if ((i == memFileLength - 1) && (remainBytes != 0))
+                if ((i == frameCount - 1) && (remainBytes != 0))
                 {
                     framePacket[DFU_Index.DFU_Index_FrLen + 0] = (byte)((remainBytes >> 24));
                     framePacket[DFU_Index.DFU_Index_FrLen + 1] = (byte)((remainBytes >> 16));
@@ -1187,12 +1187,12 @@ namespace KonfigWerkzeug
                     if (UserPort.writeBytes2ComPort(framePacket, postPacketLen))
                     {
                         System.Threading.Thread.Sleep(10);
-                        if (UserPort.receiveSyncSeq((byte)DFU_ReplyCodes.SendDataReply, RcvSynTimeOut * 2, true))
+                        if (UserPort.receiveSyncSeq(DFU_ReplyCodes.SendDataReply, RcvSynTimeOut * 2, true))
                         {
                             // The file info is only sent after the last frame has been
                             // acknowledged. okFlag is set only when that info is accepted too, so
                             // the method returns true only then.
-                            if (i == memFileLength - 1)
+                            if (i == frameCount - 1)
                             {
                                 //only send file info if complete datastream is transfered
                                 if (sendMemFileInfo(arrayToSend.Length, memFileName))
@@ -1242,7 +1242,7 @@ namespace KonfigWerkzeug
                                     failCounter++;
                                     try
                                     {
-                                        System.Console.Write("\r{0:0} %", ((i*100)/memFileLength).ToString());
+                                        System.Console.Write("\r{0:0} %", ((i*100)/frameCount).ToString());
                                     }
                                     catch
                                     {
@@ -1265,7 +1265,7 @@ namespace KonfigWerkzeug
                                     {
                                         AccessForm(new object[] { "UpdateProgressBarSteps", "", System.Drawing.Color.Black });
                                     }
-                                    i = memFileLength;
+                                    i = frameCount;
                                 }
                                 else
                                 {
@@ -1288,7 +1288,7 @@ namespace KonfigWerkzeug
                         if (failCsumCounter > 2)
                         {
                             failCsumCounter = 0;
-                            i = memFileLength;
+                            i = frameCount;
                         }
                     }
                 }
@@ -1330,7 +1330,7 @@ namespace KonfigWerkzeug
             {
                 int packageLength;
                 //fill memory file name
-                for (int i = 0; ((i < memDataName.Length) && (i < 20)); i++)
+                for (int i = 0; ((i < memDataName.Length) && (i < Constants.PARAM_MEMNAME_LENGTH)); i++)
                 {
                     framePacket[i + DFU_Index.DFU_MemInfo_FrLen + 4] = (byte)(memDataName[i]);
                 }
@@ -1347,7 +1347,7 @@ namespace KonfigWerkzeug
                     if (UserPort.writeBytes2ComPort(framePacket, (byte)packageLength))
                     {
                         System.Threading.Thread.Sleep(10);
-                        if (UserPort.receiveSyncSeq((byte)DFU_ReplyCodes.DONE, RcvSynTimeOut, true))
+                        if (UserPort.receiveSyncSeq(DFU_ReplyCodes.DONE, RcvSynTimeOut, true))
                         {
                             ret = true;
                             break;
@@ -1387,7 +1387,7 @@ namespace KonfigWerkzeug
             byte[] sendRemCmd = new byte[1];
             byte[] rcvBuffer = new byte[2];
 
-            ret[0] = (byte)DFU_ReplyCodes.ERR;
+            ret[0] = DFU_ReplyCodes.ERR;
             sendRemCmd[0] = (byte)DFU_Cmd.DFU_Test;
             try
             {
@@ -1402,17 +1402,17 @@ namespace KonfigWerkzeug
                     }
                     else
                     {
-                        ret[0] = (byte)DFU_ReplyCodes.ERR_Timeout;
+                        ret[0] = DFU_ReplyCodes.ERR_Timeout;
                     }
                 }
                 else
                 {
-                    ret[0] = (byte)DFU_ReplyCodes.ERR_Timeout;
+                    ret[0] = DFU_ReplyCodes.ERR_Timeout;
                 }
             }
             catch
             {
-                ret[0] = (byte)DFU_ReplyCodes.ERR_Timeout;
+                ret[0] = DFU_ReplyCodes.ERR_Timeout;
                 return ret;
             }
             return ret;
