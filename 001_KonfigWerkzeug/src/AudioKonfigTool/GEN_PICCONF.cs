@@ -81,7 +81,7 @@ namespace AudioKonfigTool
                         //byte ParamTignoreEqual
                         stream.WriteByte(_ASG_Data.ParamTignore);
                         //byte ParamLockIgnore
-                        stream.WriteByte((byte)0);
+                        stream.WriteByte(0);
                         //byte AckCombination
                         stream.WriteByte(_ASG_Data.AckCombination);
                         //byte ParamConnect

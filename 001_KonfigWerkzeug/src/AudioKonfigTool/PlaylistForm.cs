@@ -3,7 +3,7 @@
  * between the grid and the shared configuration object. Load_Grid fills rows from the active
  * entries of _ASG_DATA.PlayListData. EndValidateGrid resets all 63 entries and rebuilds them from
  * the grid rows. When a row's input number or audio file changes, CellValueChanged sets error
- * texts and _RawValidatingActive, and RowValidating then keeps the user in that row until both
+ * texts and _RowValidatingActive, and RowValidating then keeps the user in that row until both
  * errors are clear. Every edit tells the main form there is something to save, and validation
  * turns the main form's other elements off and back on.
  */
@@ -27,7 +27,7 @@ namespace AudioKonfigTool
         /// RowValidated. While it is set, RowValidating refuses to leave a row that still has an
         /// error text on its input or file cell.
         /// </summary>
-        public bool _RawValidatingActive;
+        public bool _RowValidatingActive;
         /// <summary>
         /// Owner form, called to mark unsaved changes and to switch its other controls off during
         /// validation and on again once the row is correct.
@@ -43,8 +43,6 @@ namespace AudioKonfigTool
         public PlaylistForm(AudiConfigTool MainForm, ASG_Config ASG_Data)
         {
             InitializeComponent();
-            DataGridViewButtonCell SetFile = (DataGridViewButtonCell)dataGridView1.Rows[0].Cells[3];
-            DataGridViewComboBoxCell Vol = (DataGridViewComboBoxCell)dataGridView1.Rows[0].Cells[6];
             dataGridView1.Rows[0].Cells[3].Value = "Add";
             dataGridView1.Rows[0].Cells[4].ReadOnly = true;
             dataGridView1.Rows[0].Cells[5].ReadOnly = true;
@@ -163,13 +161,13 @@ namespace AudioKonfigTool
         }
 
         /// <summary>
-        /// Runs when the user tries to leave a row. Only while _RawValidatingActive is set, an
+        /// Runs when the user tries to leave a row. Only while _RowValidatingActive is set, an
         /// error text on the input cell or the file cell cancels the move and keeps focus in that
         /// row.
         /// </summary>
         private void dataGridView1_RowValidating(object sender, DataGridViewCellCancelEventArgs e)
         {
-            if (_RawValidatingActive)
+            if (_RowValidatingActive)
             {
                 if (dataGridView1.Rows[e.RowIndex].Cells[0].ErrorText == "" && dataGridView1.Rows[e.RowIndex].Cells[1].ErrorText == "")
                 {
@@ -189,9 +187,9 @@ namespace AudioKonfigTool
         /// </summary>
         private void dataGridView1_RowValidated(object sender, DataGridViewCellEventArgs e)
         {
-            if (_RawValidatingActive)
+            if (_RowValidatingActive)
             {
-                _RawValidatingActive = false;
+                _RowValidatingActive = false;
             }
         }
 
@@ -203,7 +201,7 @@ namespace AudioKonfigTool
         private void dataGridView1_CellValueChanged(object sender, DataGridViewCellEventArgs e)
         {
             int i;
-            bool _InputAccured = false;
+            bool _InputOccurred = false;
 
             if (e.RowIndex >= 0 && e.ColumnIndex >= 0) // Eliminates the header Click event.
             {
@@ -214,7 +212,7 @@ namespace AudioKonfigTool
 
                         // Set before the checks so RowValidating holds the user in this row until
                         // the error texts below are clear.
-                        _RawValidatingActive = true;
+                        _RowValidatingActive = true;
                         _MainForm.SetElements_Inactive();
 
                         // An empty input cell is flagged on any column 0 or 1 change. The number
@@ -249,12 +247,12 @@ namespace AudioKonfigTool
                                                 if (dataGridView1.Rows[RowTest].Cells[0].Value != null)
                                                     if (dataGridView1.Rows[RowTestNext].Cells[0].Value != null)
                                                         if (dataGridView1.Rows[RowTest].Cells[0].Value.ToString() == dataGridView1.Rows[RowTestNext].Cells[0].Value.ToString())
-                                                            _InputAccured = true;
-                                        if (_InputAccured == true)
+                                                            _InputOccurred = true;
+                                        if (_InputOccurred == true)
                                             dataGridView1.Rows[e.RowIndex].Cells[0].ErrorText = "Input already used! Please select a free one!";
                                         else
                                             dataGridView1.Rows[e.RowIndex].Cells[0].ErrorText = "";
-                                        _InputAccured = false;
+                                        _InputOccurred = false;
                                     }
                                     else
                                     {
@@ -306,12 +304,12 @@ namespace AudioKonfigTool
         }
 
         /// <summary>
-        /// Adds one row per active entry in ascending input order. GriPos counts only the added
+        /// Adds one row per active entry in ascending input order. GridPos counts only the added
         /// rows: with inputs 2 and 9 active, input 2 goes to grid row 0 and input 9 to row 1.
         /// </summary>
         public void Load_Grid()
         {
-            int GriPos = 0;
+            int GridPos = 0;
 
             for (int i = 1; i <= 63; i++)
             {
@@ -321,14 +319,14 @@ namespace AudioKonfigTool
                     // 4 to 6 and sets its defaults, which the next lines override.
                     this.dataGridView1.Rows.Add(new Object[] { i, _ASG_DATA.PlayListData[i].AudioFile, System.IO.Path.GetFileName(_ASG_DATA.PlayListData[i].AudioFile) });
 
-                    dataGridView1.Rows[GriPos].Cells[2].ToolTipText = System.IO.Path.GetDirectoryName(_ASG_DATA.PlayListData[i].AudioFile);
+                    dataGridView1.Rows[GridPos].Cells[2].ToolTipText = System.IO.Path.GetDirectoryName(_ASG_DATA.PlayListData[i].AudioFile);
 
-                    dataGridView1.Rows[GriPos].Cells[4].ReadOnly = false;
-                    dataGridView1.Rows[GriPos].Cells[5].ReadOnly = false;
-                    dataGridView1.Rows[GriPos].Cells[6].ReadOnly = false;
+                    dataGridView1.Rows[GridPos].Cells[4].ReadOnly = false;
+                    dataGridView1.Rows[GridPos].Cells[5].ReadOnly = false;
+                    dataGridView1.Rows[GridPos].Cells[6].ReadOnly = false;
 
-                    dataGridView1.Rows[GriPos].Cells[4].Value = _ASG_DATA.PlayListData[i].EnAck;
-                    dataGridView1.Rows[GriPos].Cells[5].Value = _ASG_DATA.PlayListData[i].Loop;
+                    dataGridView1.Rows[GridPos].Cells[4].Value = _ASG_DATA.PlayListData[i].EnAck;
+                    dataGridView1.Rows[GridPos].Cells[5].Value = _ASG_DATA.PlayListData[i].Loop;
 
                     // Each level below 7 is 6.5 dB quieter: level n shows -(7 - n) × 6.5 dB, so 3
                     // gives 4 × 6.5 = -26 dB. A value outside 0 to 7 matches no case and keeps the
@@ -336,32 +334,32 @@ namespace AudioKonfigTool
                     switch (_ASG_DATA.PlayListData[i].Volume)
                     {
                         case 7:
-                            dataGridView1.Rows[GriPos].Cells[6].Value = "-0 dB";
+                            dataGridView1.Rows[GridPos].Cells[6].Value = "-0 dB";
                             break;
                         case 6:
-                            dataGridView1.Rows[GriPos].Cells[6].Value = "-6.5 dB";
+                            dataGridView1.Rows[GridPos].Cells[6].Value = "-6.5 dB";
                             break;
                         case 5:
-                            dataGridView1.Rows[GriPos].Cells[6].Value = "-13 dB";
+                            dataGridView1.Rows[GridPos].Cells[6].Value = "-13 dB";
                             break;
                         case 4:
-                            dataGridView1.Rows[GriPos].Cells[6].Value = "-19.5 dB";
+                            dataGridView1.Rows[GridPos].Cells[6].Value = "-19.5 dB";
                             break;
                         case 3:
-                            dataGridView1.Rows[GriPos].Cells[6].Value = "-26 dB";
+                            dataGridView1.Rows[GridPos].Cells[6].Value = "-26 dB";
                             break;
                         case 2:
-                            dataGridView1.Rows[GriPos].Cells[6].Value = "-32.5 dB";
+                            dataGridView1.Rows[GridPos].Cells[6].Value = "-32.5 dB";
                             break;
                         case 1:
-                            dataGridView1.Rows[GriPos].Cells[6].Value = "-39 dB";
+                            dataGridView1.Rows[GridPos].Cells[6].Value = "-39 dB";
                             break;
                         case 0:
-                            dataGridView1.Rows[GriPos].Cells[6].Value = "-45.5 dB";
+                            dataGridView1.Rows[GridPos].Cells[6].Value = "-45.5 dB";
                             break;
                     }
 
-                    GriPos++;
+                    GridPos++;
                 }
             }
         }

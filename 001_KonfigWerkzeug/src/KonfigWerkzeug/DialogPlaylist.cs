@@ -110,11 +110,11 @@ internal partial class DialogPlaylist : Form {
 
                 // The item goes one slot higher after it is removed, e.g. index 2 becomes 1.
                 // At index 0 nothing moves.
-                ListViewItem clonedLVI = LIV_Playlist.Items[selectedIndex];
+                ListViewItem movedItem = LIV_Playlist.Items[selectedIndex];
 
                 LIV_Playlist.Items.RemoveAt(selectedIndex);
 
-                LIV_Playlist.Items.Insert(selectedIndex - 1, clonedLVI);
+                LIV_Playlist.Items.Insert(selectedIndex - 1, movedItem);
 
                 selectedIndex--;
             }
@@ -132,11 +132,11 @@ internal partial class DialogPlaylist : Form {
 
             if(selectedIndex + 1 != LIV_Playlist.Items.Count) {
 
-                ListViewItem clonedLVI = LIV_Playlist.Items[selectedIndex];
+                ListViewItem movedItem = LIV_Playlist.Items[selectedIndex];
 
                 LIV_Playlist.Items.RemoveAt(selectedIndex);
 
-                LIV_Playlist.Items.Insert(selectedIndex + 1, clonedLVI);
+                LIV_Playlist.Items.Insert(selectedIndex + 1, movedItem);
                     
                 selectedIndex++;
             }

@@ -109,10 +109,10 @@ namespace KonfigWerkzeug
                     string subString = line.Substring(line.LastIndexOf(","));
                     // Begin is counted in 4096-byte blocks, e.g. "3,2" gives begin 3 * 4096 =
                     // 12288.
-                    ReservedMessages[i].VPBeginAddress = ((uint)4096 * GetDec(line, (Math.Abs(subString.Length - line.Length))));
+                    ReservedMessages[i].VPBeginAddress = (4096 * GetDec(line, (Math.Abs(subString.Length - line.Length))));
                     line = subString;
                     // The size digits sit between the comma and ".nul", e.g. ",2.nul" gives 2 * 4096.
-                    ReservedMessages[i].Size = ((uint)4096 * GetDec(line.Substring(1), line.Length - 5));
+                    ReservedMessages[i].Size = (4096 * GetDec(line.Substring(1), line.Length - 5));
                     ReservedMessages[i].WavFile = "0" + ReservedMessages[i].WavFile.Substring(1);
                     // The file name is cleared so no data is read for a reserved range; only begin
                     // and size are passed on.
@@ -166,7 +166,7 @@ namespace KonfigWerkzeug
                     ReservedMessages[i].WavFile = "";
                 }
             }
-            int VoiceIgnoredLines = 0;
+            int MacroCmdIndex = 0;
             int KeyMacroIndex = 0;
             int countLines = VoiceMacroList.Length;
             AppVMEntry[] KeyMacros = new AppVMEntry[countLines];
@@ -184,12 +184,12 @@ namespace KonfigWerkzeug
                 // the number changes, so lines of one macro must be adjacent.
                 if (KeyMacros[i].Num != KeyMacroIndex)
                 {
-                    VoiceIgnoredLines = 0;
+                    MacroCmdIndex = 0;
                     KeyMacroIndex = KeyMacros[i].Num;
                 }
                 // The tag pads with a single "0", so macro 12 becomes "VM_012".
                 KeyMacros[i].Tag = "VM_0" + KeyMacroIndex;
-                KeyMacros[i].NumCmd = VoiceIgnoredLines++;
+                KeyMacros[i].NumCmd = MacroCmdIndex++;
                 OneLine = subString;
                 // The first "0x" token is the command byte; exactly two hex digits are read after
                 // it. A line without one keeps command and data 0.

@@ -64,7 +64,7 @@ namespace KonfigWerkzeug
                     ArrayList RMListHelper = new ArrayList();
                     ArrayList VMListHelper = new ArrayList();
                     string ReadLine;
-                    string declineFilePaths = "";
+                    string missingFilePaths = "";
 
                     ReadLine = sr.ReadLine();
                     //Reads all lines from the project file, and writes the information in the struct and the arraylists
@@ -107,13 +107,13 @@ namespace KonfigWerkzeug
                         // matches the form stored below.
                         if (File.Exists(Path.GetDirectoryName((string)WavFileListHelper1[i]) + "\\" + Path.GetFileName((string)WavFileListHelper1[i])))
                         {
-                            WavFileListHelper2.Add((String)WavFileListHelper1[i]);
+                            WavFileListHelper2.Add(WavFileListHelper1[i]);
                         }
                         else
                         {
                             // Missing wave files are dropped from the list and gathered for a
                             // single dialog, not reported one by one.
-                            declineFilePaths += Path.GetDirectoryName((string)WavFileListHelper1[i]) + "\\" + Path.GetFileName((string)WavFileListHelper1[i]) + Messages.NewLine;
+                            missingFilePaths += Path.GetDirectoryName((string)WavFileListHelper1[i]) + "\\" + Path.GetFileName((string)WavFileListHelper1[i]) + Messages.NewLine;
                         }
                     }
                     
@@ -139,9 +139,9 @@ namespace KonfigWerkzeug
                         PV.VoiceMacroList[i] = (string)VMListHelper[i];
                     }
 
-                    if (!string.IsNullOrEmpty(declineFilePaths))
+                    if (!string.IsNullOrEmpty(missingFilePaths))
                     {
-                        Messages.ErrorDialog(Messages.FilesNotFound(declineFilePaths));
+                        Messages.ErrorDialog(Messages.FilesNotFound(missingFilePaths));
                     }
                 }
                 catch
