@@ -114,7 +114,7 @@ namespace AudioKonfigTool2
         private void ReadControls()
         {
             long confId = (long)numericUpDown_ConfId.Value;
-            byte level;
+            byte group;
 
             DevCfg[0].TriggerMode = (byte)comboBox_TriggerType.SelectedIndex;
             DevCfg[0].DebounceTime = (byte)numericUpDown_DebounceTime.Value;
@@ -137,8 +137,8 @@ namespace AudioKonfigTool2
                 SigCfg[i].Mode = CellByte(cells[Mode.Index], SigCfg[i].Mode);
                 SigCfg[i].SwitchOnLvl = CellByte(cells[SwitchOnLvl.Index], SigCfg[i].SwitchOnLvl);
                 SigCfg[i].SwitchOffLvl = CellByte(cells[SwitchOffLvl.Index], SigCfg[i].SwitchOffLvl);
-                SigCfg[i].Group = (checkBox_EnableGrouping.Checked && byte.TryParse(Convert.ToString(cells[Group.Index].Value), out level)) ?
-                                  (byte)(level - 1) : Configs.SIGNAL_CONFIG_INVALID_GROUP;
+                SigCfg[i].Group = (checkBox_EnableGrouping.Checked && byte.TryParse(Convert.ToString(cells[Group.Index].Value), out group)) ?
+                                  (byte)(group - 1) : Configs.SIGNAL_CONFIG_INVALID_GROUP;
             }
         }
 

@@ -127,7 +127,7 @@ Line: ??, File Footer                 -> GES-TSILYALP-GSA
         /// </summary>
         public const byte SIGNAL_CONFIG_INVALID_GROUP = 0xff;
         /// <summary>
-        /// Upper bound on audio config records. It has to match the 64 used in DefaultCfgSize.
+        /// Upper bound on audio config records.
         /// </summary>
         public const byte AUDIO_CONFIG_NUMBER_MAX = 64;
 
@@ -378,7 +378,7 @@ Line: ??, File Footer                 -> GES-TSILYALP-GSA
             // Add size of SignalConfig (for all signals)
             size += Marshal.SizeOf(typeof(SignalConfig)) * 6;
             // Add size of AudioConfig (for all files)
-            size += Marshal.SizeOf(typeof(AudioConfig)) * 64;
+            size += Marshal.SizeOf(typeof(AudioConfig)) * AUDIO_CONFIG_NUMBER_MAX;
 
             return size;
         }

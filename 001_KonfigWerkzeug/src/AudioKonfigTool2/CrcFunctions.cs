@@ -46,14 +46,12 @@ namespace AudioKonfigTool2
         public static byte Crc8Calc(byte[] data, int len)
         {
             byte crc8 = 0xFF;
-            byte val = 0;
 
             if (data == null) return 0;
 
             for (int i = 0; i < len; i++)
             {
-                val = data[i];
-                crc8 = crc8LookupTable[crc8 ^ val];
+                crc8 = crc8LookupTable[crc8 ^ data[i]];
             }
 
             return crc8;

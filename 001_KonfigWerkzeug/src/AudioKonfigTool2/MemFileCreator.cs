@@ -37,11 +37,11 @@ namespace AudioKonfigTool2
             EXCEPTION
         };
 
-        public MemFileCreator(Configs.DeviceConfig[] dev_cfg, Configs.SignalConfig[] sig_cfg, Configs.AudioFile[] audio_cfg)
+        public MemFileCreator(Configs.DeviceConfig[] dev_cfg, Configs.SignalConfig[] sig_cfg, Configs.AudioFile[] aud_files)
         {
             _DevCfg = dev_cfg;
             _SigCfg = sig_cfg;
-            _AudFiles = audio_cfg;
+            _AudFiles = aud_files;
             _FlashBytesUsed = 0;
         }
 
@@ -330,22 +330,22 @@ namespace AudioKonfigTool2
                     File.Exists(_AudFiles[i].Path))
                 {
                     //Write the tracks
-                    byte[] byte_struct = new byte[_AudFiles[i].Cfg.Length];
+                    byte[] audio_data = new byte[_AudFiles[i].Cfg.Length];
                     using (FileStream fs = new FileStream(_AudFiles[i].Path, FileMode.Open, FileAccess.Read))
                     {
-                        fs.Read(byte_struct, 0, (int)_AudFiles[i].Cfg.Length);
+                        fs.Read(audio_data, 0, (int)_AudFiles[i].Cfg.Length);
                         // The buffer holds only Cfg.Length bytes, which is already the length
                         // without the tag. When a tag is found, the same tag size is computed
                         // again, the stream seeks past the tag, and the buffer is refilled from
                         // the first audio byte.
-                        if((byte_struct[0]=='I') && (byte_struct[1]=='D') && (byte_struct[2]=='3'))
+                        if((audio_data[0]=='I') && (audio_data[1]=='D') && (audio_data[2]=='3'))
                         {
-                            offset = (byte_struct[6] << 21) | (byte_struct[7] << 14) | (byte_struct[8] << 7) | (byte_struct[9]);
+                            offset = (audio_data[6] << 21) | (audio_data[7] << 14) | (audio_data[8] << 7) | (audio_data[9]);
                             offset += 10;
                             fs.Position = offset;
-                            fs.Read(byte_struct, 0, (int)_AudFiles[i].Cfg.Length);
+                            fs.Read(audio_data, 0, (int)_AudFiles[i].Cfg.Length);
                         }
-                        _MemWriter.Write(byte_struct, 0, (int)_AudFiles[i].Cfg.Length);
+                        _MemWriter.Write(audio_data, 0, (int)_AudFiles[i].Cfg.Length);
                         fs.Close();
                     }
                 }

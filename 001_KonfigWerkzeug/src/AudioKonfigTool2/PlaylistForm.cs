@@ -38,9 +38,6 @@ namespace AudioKonfigTool2
 
             InitializeComponent();
 
-            DataGridViewButtonCell buttonCell = (DataGridViewButtonCell)dataGridView1.Rows[0].Cells[SetFile.Index];
-            DataGridViewTextBoxCell dgc = (DataGridViewTextBoxCell)dataGridView1.Rows[0].Cells[Volume.Index];
-
             dataGridView1.Rows[0].Cells[SetFile.Index].Value = "Add";
 
             dataGridView1.Rows[0].Cells[Ack.Index].ReadOnly = true;
@@ -434,7 +431,7 @@ namespace AudioKonfigTool2
                         combination |= (uint)1 << (byte)j;
                     // One signal in group 255 makes every combination allowed (255) and ends the
                     // outer loop after its first pass.
-                    if (255 == _SigCfg[j].Group)
+                    if (Configs.SIGNAL_CONFIG_INVALID_GROUP == _SigCfg[j].Group)
                         can_be_grouped_together = true;
                 }
 
@@ -489,7 +486,7 @@ namespace AudioKonfigTool2
 
         private void validateGridCell(int rowIdx, int colIdx)
         {
-            int combintation;
+            int combination;
             int vol;
             bool Duplicate_Found = false;
             if ((rowIdx >= 0) && (colIdx >= 0))
@@ -511,11 +508,11 @@ namespace AudioKonfigTool2
                         if (dataGridView1.Rows[rowIdx].Cells[BinaryInput.Index].Value == null)
                             return;
 
-                        if (int.TryParse(dataGridView1.Rows[rowIdx].Cells[BinaryInput.Index].Value.ToString(), out combintation))
+                        if (int.TryParse(dataGridView1.Rows[rowIdx].Cells[BinaryInput.Index].Value.ToString(), out combination))
                         {
                             // Accepted range is 1 to 63, which is six input bits and the size of
                             // the 64-entry tables. 0 is rejected.
-                            if ((combintation < 1) || (combintation > 63))
+                            if ((combination < 1) || (combination > 63))
                             {
                                 dataGridView1.Rows[rowIdx].Cells[BinaryInput.Index].ErrorText = "Only inputs between 0..63 are valid!";
                             }
@@ -539,7 +536,7 @@ namespace AudioKonfigTool2
                                 }
                                 // Only the first failing check is reported, in this order:
                                 // grouping, duplicate, ack, clear command.
-                                if (combinationList[combintation] == 0)
+                                if (combinationList[combination] == 0)
                                 {
                                     dataGridView1.Rows[rowIdx].Cells[BinaryInput.Index].ErrorText = "Input combination not possible with the current grouping!";
                                     dataGridView1.Rows[rowIdx].Cells[BinaryInput.Index].ToolTipText = "";
@@ -550,23 +547,23 @@ namespace AudioKonfigTool2
                                     dataGridView1.Rows[rowIdx].Cells[BinaryInput.Index].ErrorText = "Input already used! Please select a free one!";
                                 }
                                 else if (((dataGridView1.Rows[rowIdx].Cells[BinaryInput.Index].Value != null) && (dataGridView1.Rows[rowIdx].Cells[BinaryInput.Index].Value.ToString() == _DevCfg[0].AckComb.ToString()))
-                                         || (combinationList[combintation] == INPUT_COMB_DUPLICATES_ACK))
+                                         || (combinationList[combination] == INPUT_COMB_DUPLICATES_ACK))
                                 {
                                     dataGridView1.Rows[rowIdx].Cells[BinaryInput.Index].ErrorText = "Input already used as acknowledge combination!";
                                 }
                                 else if (((dataGridView1.Rows[rowIdx].Cells[BinaryInput.Index].Value != null) && (_DevCfg[0].CmdBuf != 0) && (dataGridView1.Rows[rowIdx].Cells[BinaryInput.Index].Value.ToString() == _DevCfg[0].ClrCmdComb.ToString()))
-                                        || (combinationList[combintation] == INPUT_COMB_DUPLICATES_CMD_CLR))
+                                        || (combinationList[combination] == INPUT_COMB_DUPLICATES_CMD_CLR))
                                 {
                                     dataGridView1.Rows[rowIdx].Cells[BinaryInput.Index].ErrorText = "Input already used as clear command buffer combination!";
                                 }
                                 else
                                 {
-                                    if (255 != combinationList[combintation])
-                                        dataGridView1.Rows[rowIdx].Cells[BinaryInput.Index].ToolTipText = "Group: " + combinationList[combintation].ToString();
+                                    if (255 != combinationList[combination])
+                                        dataGridView1.Rows[rowIdx].Cells[BinaryInput.Index].ToolTipText = "Group: " + combinationList[combination].ToString();
                                     else
                                         dataGridView1.Rows[rowIdx].Cells[BinaryInput.Index].ToolTipText = "";
 
-                                    (_AudFiles[combintation]).group = combinationList[combintation];
+                                    (_AudFiles[combination]).group = combinationList[combination];
                                     dataGridView1.Rows[rowIdx].Cells[BinaryInput.Index].ErrorText = "";
                                 }
                                 Duplicate_Found = false;
@@ -662,11 +659,11 @@ namespace AudioKonfigTool2
 
         public bool EndValidateGrid(bool verbose)
         {
-            int row_num = 0;
+            int idx = 0;
             bool everything_ok = true;
 
             // Clear the input combinations
-            for (int i = 0; i < 64; i++)
+            for (int i = 0; i < Configs.AUDIO_CONFIG_NUMBER_MAX; i++)
             {
                 // All 64 entries are reset and then rebuilt from the rows, so an input that no
                 // longer appears in the grid ends up as default. This requires _AudFiles to hold
@@ -683,26 +680,26 @@ namespace AudioKonfigTool2
                 {
                     if (dataGridView1.Rows[i].Cells[BinaryInput.Index].Value != null)
                     {
-                        row_num = int.Parse(dataGridView1.Rows[i].Cells[BinaryInput.Index].Value.ToString());
+                        idx = int.Parse(dataGridView1.Rows[i].Cells[BinaryInput.Index].Value.ToString());
 
-                        if (row_num < _AudFiles.Length)
+                        if (idx < _AudFiles.Length)
                         {
                             // PlayOnce is only offered for the PERMANENT trigger type, so a hidden
                             // column always saves false.
                             if (dataGridView1.Columns[PlayOnce.Index].Visible == false)
                                dataGridView1.Rows[i].Cells[PlayOnce.Index].Value = false;
-                            _AudFiles[row_num].Path = dataGridView1.Rows[i].Cells[AudioFile.Index].Value.ToString();
+                            _AudFiles[idx].Path = dataGridView1.Rows[i].Cells[AudioFile.Index].Value.ToString();
                             // Flags are stored as 255 for true and 0 for false.
-                            _AudFiles[row_num].Cfg.Acknowledge = (byte)(Convert.ToBoolean(dataGridView1.Rows[i].Cells[Ack.Index].Value) ? 255 : 0);
-                            _AudFiles[row_num].Cfg.Loop = (byte)(Convert.ToBoolean(dataGridView1.Rows[i].Cells[Loop.Index].Value) ? 255 : 0);
-                            _AudFiles[row_num].Cfg.PlayOnce = (byte)(Convert.ToBoolean(dataGridView1.Rows[i].Cells[PlayOnce.Index].Value) ? 255 : 0);
+                            _AudFiles[idx].Cfg.Acknowledge = (byte)(Convert.ToBoolean(dataGridView1.Rows[i].Cells[Ack.Index].Value) ? 255 : 0);
+                            _AudFiles[idx].Cfg.Loop = (byte)(Convert.ToBoolean(dataGridView1.Rows[i].Cells[Loop.Index].Value) ? 255 : 0);
+                            _AudFiles[idx].Cfg.PlayOnce = (byte)(Convert.ToBoolean(dataGridView1.Rows[i].Cells[PlayOnce.Index].Value) ? 255 : 0);
                             // Converts dB to the stored unit: 20 dB becomes 100. Load_Grid divides
                             // by 5 to reverse this.
-                            _AudFiles[row_num].Cfg.Volume = (byte)(Convert.ToByte(dataGridView1.Rows[i].Cells[Volume.Index].Value) * 5);
+                            _AudFiles[idx].Cfg.Volume = (byte)(Convert.ToByte(dataGridView1.Rows[i].Cells[Volume.Index].Value) * 5);
 
                             // isNewFile is false, so revalidating leaves the flash usage
                             // unchanged.
-                            CheckAudioFile(_AudFiles[row_num].Path, i, false);
+                            CheckAudioFile(_AudFiles[idx].Path, i, false);
                         }
                     }
 
