@@ -344,7 +344,7 @@ namespace KonfigWerkzeug
              * 38400 = COM-Speed (default - lpcprog)
              * 10000 = OSCFreq (default - lpcprog)
              */
-            ispWrapper.SetArguments("-debug5 -control " + '"' + FlashFile + '"' + " " + DeviceComPort + " 38400 10000");
+            ispWrapper.SetArguments("-debug5 -control " + '"' + FlashFile + '"' + " " + DeviceComPort + " " + Constants.PARAM_FLASHBAUD + " " + Constants.PARAM_OSCILLATOR);
 
             if (!IsConsole) Application.DoEvents();
             AccessForm_EnableProgBar(true);
