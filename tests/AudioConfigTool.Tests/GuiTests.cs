@@ -27,6 +27,15 @@ namespace AudioConfigTool.Tests
             }
         }
 
+        /// <summary>
+        /// The window reads the device info on a thread of its own that holds the monitoring; a
+        /// function started before that thread lets it go again would share the port with it.
+        /// </summary>
+        static bool MonitoringResumed()
+        {
+            return !(bool)typeof(USBManager).GetField("Flag_thread_hold", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Functions.Usb);
+        }
+
         static void Click(object form, string handler)
         {
             form.GetType().GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { null, EventArgs.Empty });
@@ -45,7 +54,7 @@ namespace AudioConfigTool.Tests
                     // What GUI_Load does for the adapter; the project defaults are not needed here.
                     IntPtr handle = gui.Handle;
                     gui.functions = new Functions(false);
-                    PumpUntil(() => gui.TSL_Left.Text == "connected" && gui.LBL_FirmwareValue.Text == "2.3");
+                    PumpUntil(() => gui.TSL_Left.Text == "connected" && gui.LBL_FirmwareValue.Text == "2.3" && MonitoringResumed());
                     test(gui);
                 }
                 finally
@@ -123,7 +132,13 @@ namespace AudioConfigTool.Tests
                 Assert.Equal(0, gui.functions.DownloadMemFile(memFile, ""));
                 gui.TXB_HexPath.Text = FirmwareTests.HexFile(new byte[4096]);
                 Click(gui, "BTN_Flash_Click");
-                PumpUntil(() => gui.TXB_Status.Text.Contains("COMPLETED") && gui.TSL_Left.Text == "connected");
+                // then the window reads the device info again, which the next test must not run into
+                PumpUntil(() =>
+                {
+                    int completed = gui.TXB_Status.Text.IndexOf("COMPLETED");
+                    return completed >= 0 && gui.TXB_Status.Text.IndexOf(Messages.MSG_LOAD_DEVICE_INF.Trim(), completed) > 0
+                        && MonitoringResumed() && gui.TSL_Left.Text == "connected";
+                });
                 Assert.Contains("(Step 3 of 4) RESETTING DEVICE", gui.TXB_Status.Text);
             });
         }
